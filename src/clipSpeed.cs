@@ -1,0 +1,8 @@
+[System.Serializable]
+public class clipSpeed : UnityEngine.MonoBehaviour  {
+	public float speed;
+	
+	public virtual void Start () {
+		(gameObject.animation [gameObject.animation.clip.name] as UnityEngine.AnimationState).speed = speed;
+	}
+}
