@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 [Serializable]
 public class zzz_Old___GUI_Cursor : MonoBehaviour

@@ -1,0 +1,47 @@
+// Stand-ins for the two runtime libraries that the game's scripts, converted from UnityScript, call
+// (Boo.Lang.Runtime.RuntimeServices and UnityScript.Lang.Array), and for the Standard Assets' Water script.
+using System;
+using System.Collections;
+using UnityEngine;
+
+namespace Boo.Lang.Runtime
+{
+    public static class RuntimeServices
+    {
+        public static string op_Addition(string lhs, string rhs) => lhs + rhs;
+        public static string op_Addition(string lhs, object rhs) => lhs + rhs;
+        public static bool EqualityOperator(object lhs, object rhs) => Equals(lhs, rhs);
+    }
+}
+
+namespace UnityScript.Lang
+{
+    /// UnityScript's growable list: a set past the end fills the gap with null.
+    public class Array : IEnumerable
+    {
+        readonly ArrayList items = new ArrayList();
+
+        public int length => items.Count;
+        public int Count => items.Count;
+        public object this[int index]
+        {
+            get => items[index];
+            set
+            {
+                while (items.Count <= index) items.Add(null);
+                items[index] = value;
+            }
+        }
+        public void RemoveAt(int index) => items.RemoveAt(index);
+        public void Unshift(object value) => items.Insert(0, value);
+        public void Clear() => items.Clear();
+        public IEnumerator GetEnumerator() => items.GetEnumerator();
+        public override string ToString() => string.Join(",", items.ToArray());
+    }
+}
+
+/// The Standard Assets water: only the refraction mask that the game switches.
+public class Water : MonoBehaviour
+{
+    public LayerMask m_RefractLayers = -1;
+}
