@@ -100,7 +100,7 @@ public virtual void InvPrepare (){
 		string invLine=PlayerPrefs.GetString("Inventory");
 
 		// "ball,75*pPistol,1" splits into two entries, "ball,75" and "pPistol,1".
-		string[] invB=invLine.Split("*"[0]);
+		string[] invB=invLine.Split(new char[] {"*"[0]}, System.StringSplitOptions.RemoveEmptyEntries);
 		for (int i=0;i<invB.Length;i++) invi[i]=invB[i]; 
 		
 		// Each slot is overwritten only when its key exists, so inspector values remain otherwise.

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,14 +11,18 @@ using Xunit;
 /// Starts the example's levels the way the program does and drives them with the player's commands.
 public static class Play
 {
-	static bool registered;
+	static Dictionary<FieldInfo, object> fresh;
 	public static StringWriter Log;
 
 	public static void Start(int level, string prefsFile = null)
 	{
-		if (!registered) Levels.Register();
-		registered = true;
-		typeof(Settings).TypeInitializer.Invoke(null, null);
+		if (fresh == null)
+		{
+			Levels.Register();
+			fresh = typeof(Settings).GetFields(BindingFlags.Static | BindingFlags.Public).ToDictionary(f => f, f => f.GetValue(null));
+		}
+		foreach (var f in fresh) f.Key.SetValue(null, f.Value);
+		Battle.player_run = false;
 		Log = new StringWriter();
 		Player.Out = Log;
 		Player.Start(prefsFile, level);
