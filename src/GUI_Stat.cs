@@ -391,14 +391,22 @@ public class GUI_Stat : MonoBehaviour
 						
 						if (equipScript.currentWeapon == strarr[0])
 							heroScript.changeWeapon("fist");
-						if (equipScript.currentHelmet == strarr[0])
+						if (equipScript.currentHelmet == strarr[0]) {
+							equipScript.currentHelmet = null;
 							equipScript.HelmetOff();
-						if (equipScript.currentArmor == strarr[0])
+						}
+						if (equipScript.currentArmor == strarr[0]) {
+							equipScript.currentArmor = null;
 							equipScript.ArmorOff();
-						if (equipScript.currentArmorL == strarr[0])
+						}
+						if (equipScript.currentArmorL == strarr[0]) {
+							equipScript.currentArmorL = null;
 							equipScript.ArmorLOff();
-						if (equipScript.currentArmorR == strarr[0])
+						}
+						if (equipScript.currentArmorR == strarr[0]) {
+							equipScript.currentArmorR = null;
 							equipScript.ArmorROff();
+						}
 							
 						// Stepping back keeps the visible window filled after the list shrinks.
 						if (startIndex > 0)
@@ -1178,7 +1186,7 @@ public class GUI_Stat : MonoBehaviour
 
 	public virtual void OpenInv ()
 	{
-		// Opening the inventory costs Combat.APinventory. The cost is charged through
+		// In battle, opening the inventory costs Combat.APinventory. The cost is charged through
 		// heroScript.passed, scaled by APstep, rather than by lowering curAP directly.
 		if (heroScript.curAP < Combat.APinventory)
 			SetError("not enough AP to enter inventory");
@@ -1186,7 +1194,8 @@ public class GUI_Stat : MonoBehaviour
 			Settings.displayInv = true;	
 			invCam.enabled = true;
 			
-			heroScript.passed += Combat.APinventory * Combat.APstep;
+			if (battleScript.battle)
+				heroScript.passed += Combat.APinventory * Combat.APstep;
 		}
 	}
 
