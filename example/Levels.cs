@@ -173,7 +173,9 @@ public static class Levels
 	static void Common(Camera map)
 	{
 		var hgui = new GameObject("HGUI");
-		Add<GUI_Stat>(hgui).cam = map;
+		var gui = Add<GUI_Stat>(hgui);
+		gui.cam = map;
+		gui.tex = null; // left empty in the inspector: makeMiniMap makes it
 		Add<GUI_Hint>(hgui).lrmat = new Material(Shader.Find("Particles/Additive")) { name = "path line" };
 		Add<GUI_Cursor>(hgui).displayCursor = true;
 		Add<Transition>(hgui);

@@ -1076,7 +1076,7 @@ public class GUI_Stat : MonoBehaviour
 					// The mapping scales by MiniMapSize*4/70 per world unit, with x offset 24 and
 					// z offset 30.
 					if (hero.transform.position.x > -24 && hero.transform.position.x < 44 &&
-						hero.transform.position.y < 38 && hero.transform.position.y > -27)
+						hero.transform.position.z < 38 && hero.transform.position.z > -27)
 						GUI.DrawTexture(new Rect(
 							Screen.width-708+Settings.MiniMapSize*4*(hero.transform.position.x+24)/70, 
 							Screen.height-15-Settings.MiniMapSize*4*(hero.transform.position.z+30)/70, 

@@ -8,7 +8,7 @@ public class stopParticle : UnityEngine.MonoBehaviour  {
 	/// Instantiate gives; any other name gets 0.25 s and 1 s.
 	/// </summary>
 	public virtual System.Collections.IEnumerator Start () {
-		if (     gameObject.name == "smokePistol(Clone)" ) {
+		if (     gameObject.name == "smoke_pistol(Clone)" ) {
 			emitTime = 0.8f;
 			killTime = 2.5f;
 		}

@@ -233,7 +233,12 @@ namespace UnityEngine
         [NonSerialized] float owed;
 
         public int particleCount => particles.Count;
-        public void Simulate(float deltaTime) => Step(deltaTime, Physics.Colliders());
+        /// Runs the system on by deltaTime in frame-length steps, so particles born during it keep their ages.
+        public void Simulate(float deltaTime)
+        {
+            List<Collider> colliders = Physics.Colliders();
+            for (float t = deltaTime; t > 1e-4f; t -= 0.02f) Step(Mathf.Min(t, 0.02f), colliders);
+        }
 
         internal static void Fly(List<ParticleEmitter> emitters, float deltaTime)
         {
