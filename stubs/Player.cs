@@ -39,6 +39,8 @@ namespace UnityEngine
             Engine.quit = false;
             Engine.pendingLevel = null;
             Time.timeScale = 1f;
+            Time.time = 0f;
+            Time.frameCount = 0;
             Random.seed = 12345;
             Input.EndFrame();
             Array.Clear(Input.held, 0, 3);
