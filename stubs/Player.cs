@@ -42,6 +42,7 @@ namespace UnityEngine
             Time.time = 0f;
             Time.frameCount = 0;
             Random.seed = 12345;
+            QualitySettings.SetQualityLevel(3);
             Input.EndFrame();
             Array.Clear(Input.held, 0, 3);
             Engine.LoadLevel(level);

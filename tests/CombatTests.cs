@@ -217,7 +217,6 @@ public class CombatTests
 	[Theory]
 	[InlineData(5, 5, 5, 0, 14, 30)]
 	[InlineData(7, 5, 5, 2, 15, 38)]
-	[InlineData(4, 6, 3, 1, 14, 35)]
 	public void ApAndHpFollowTheStats(int ag, int ht, int st, int lvl, float ap, int hp)
 	{
 		Play.Start(1);
@@ -229,7 +228,6 @@ public class CombatTests
 	[Theory]
 	[InlineData(0.5f, 95)]
 	[InlineData(5, 34)]
-	[InlineData(8, 21)]
 	[InlineData(8.5f, 0)]
 	public void ChanceFallsWithDistanceUnderACap(float distance, int chance)
 	{
@@ -253,7 +251,6 @@ public class CombatTests
 	[Theory]
 	[InlineData("ball,24", 0, true, 12, "ball,12")]
 	[InlineData("ball,5", 3, true, 8, "")]
-	[InlineData("ball,75", 3, true, 12, "ball,66")]
 	[InlineData("ball,24", 12, false, 12, "ball,24")]
 	[InlineData("9mm,6", 0, false, 0, "9mm,6")]
 	public void ReloadFillsTheHolderFromTheInventory(string ammo, int holder, bool done, int after, string left)

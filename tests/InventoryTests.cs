@@ -7,18 +7,10 @@ public class InventoryTests
 	static Hero Hero => Play.Get<Hero>("Hero");
 	static string Inv(string name) => string.Join(" ", Play.Get<Equip>(name).invi.Cast<object>());
 
-	/// water_tower afresh; Play.Start's reset of Settings leaves its statics as the last test left them.
-	static void Start()
-	{
-		Settings.displayError = Settings.displayLoot = Settings.displayInv = Settings.displaySettings = Settings.displayHelp = false;
-		Settings.errorMessage = "";
-		Play.Start(1);
-	}
-
 	/// water_tower with the hero carrying these entries.
 	static Equip Carry(params string[] items)
 	{
-		Start();
+		Play.Start(1);
 		Equip kit = Play.Get<Equip>("Hero");
 		kit.invi.Clear();
 		foreach (string s in items) kit.invi[kit.invi.length] = s;
@@ -36,7 +28,7 @@ public class InventoryTests
 	[Fact]
 	public void LootingTheCrateTakesOneItemAPartOrNothingPastTheWeight()
 	{
-		Start();
+		Play.Start(1);
 		Play.Do("aim 4 1 3", "click", "wait 4");
 		Assert.True(Settings.displayLoot);
 		Play.Do("click 488 210", "click 632 222", "wait 0.3", "click 488 210");
@@ -56,7 +48,7 @@ public class InventoryTests
 	[Fact]
 	public void StealingInBattleCostsStealAPAndTakeAllTakesEverything()
 	{
-		Start();
+		Play.Start(1);
 		Battle(new Vector3(0, 0, 2));
 		Play.Do("aim 0.6 0.05 1.5", "click", "wait 1.2");
 		Assert.Equal(Hero.AP - Settings.steal_AP, Hero.curAP);
@@ -108,7 +100,7 @@ public class InventoryTests
 	[Fact]
 	public void InventoryCostsAPOnlyInBattle()
 	{
-		Start();
+		Play.Start(1);
 		Play.Do("key I", "key I");
 		Battle(new Vector3(0, 0, 20));
 		Assert.Equal(Hero.AP, Hero.curAP);
@@ -147,7 +139,7 @@ public class InventoryTests
 	[InlineData("mineHedgehog", 30, 30, false, false)]
 	public void AMineDamagesExplodesOrHolds(string name, int damage, int heroHP, bool trapped, bool stays)
 	{
-		Start();
+		Play.Start(1);
 		AI raider = Play.Get<AI>("Raider");
 		Hero.transform.position = new Vector3(0, 0, 15);
 		var mine = (GameObject)Object.Instantiate(Resources.Load("Weapons/" + name), raider.transform.position, Quaternion.identity);

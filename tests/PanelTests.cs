@@ -19,22 +19,11 @@ public class PanelTests
 	static string Open() => (Settings.displayHelp ? "H" : "") + (Settings.displayError ? "E" : "") + (Settings.displayLoot ? "L" : "")
 		+ (Settings.displayInv ? "I" : "") + (Settings.displaySettings ? "S" : "");
 
-	static void StartAt(int level, string prefs = null)
-	{
-		QualitySettings.SetQualityLevel(3);
-		// Play.Start's re-run of Settings' type initializer leaves the statics as they are.
-		Settings.displaySettings = Settings.displayHelp = Settings.displayError = Settings.displayLoot = false;
-		Settings.displayInv = Settings.displayMiniMap = Settings.displayLoading = false;
-		Settings.displayGUI = Settings.grass = Settings.realisticWater = Settings.allowClick = true;
-		Settings.bloodLevel = 0.75f;
-		Play.Start(level, prefs);
-	}
-
 	[Fact]
 	public void SettingsAreSavedAndAppliedWhenALevelStarts()
 	{
 		string prefs = Path.GetTempFileName();
-		StartAt(1, prefs);
+		Play.Start(1, prefs);
 		Play.Do("key Escape", "click 670 310", "click 550 340", "click 550 370", "click 670 400");
 		string panel = Screen();
 		Assert.Contains("label \"Beautiful\"", panel);
@@ -44,7 +33,7 @@ public class PanelTests
 		Play.Do("click 500 640", "frames 1");
 		Assert.Equal("", Open());
 
-		StartAt(1, prefs);
+		Play.Start(1, prefs);
 		File.Delete(prefs);
 		Assert.Equal(4, QualitySettings.GetQualityLevel());
 		Assert.False(Settings.grass);
@@ -56,7 +45,7 @@ public class PanelTests
 	[Fact]
 	public void HudSettingsButtonAndMainMenuLeadToTheStartMenusSettings()
 	{
-		StartAt(1);
+		Play.Start(1);
 		Play.Do("click 15 744", "frames 1");
 		Assert.Equal("S", Open());
 		Play.Do("click 512 190", "wait 1.5");
@@ -72,7 +61,7 @@ public class PanelTests
 	[InlineData("545 389", "No Blood", "Blood", 0f)]
 	public void SettingsArrowsStepWithinTheirRange(string arrow, string label, string key, float saved)
 	{
-		StartAt(1);
+		Play.Start(1);
 		Play.Do("key Escape");
 		for (int i = 0; i < 4; i++) Play.Do("click " + arrow);
 		Assert.Contains("label \"" + label + "\"", Screen());
@@ -85,7 +74,7 @@ public class PanelTests
 	[InlineData("-", 4, 0)]
 	public void EqualsAndMinusKeysStepTheQuality(string key, int presses, int level)
 	{
-		StartAt(1);
+		Play.Start(1);
 		for (int i = 0; i < presses; i++) Play.Do("key " + key);
 		Assert.Equal(level, QualitySettings.GetQualityLevel());
 	}
@@ -99,7 +88,7 @@ public class PanelTests
 	[InlineData(5, "Fantastic", 0.3f, null)]
 	public void GetQualityAndGetBloodLevelNameEachStep(int quality, string qualityName, float blood, string bloodName)
 	{
-		StartAt(0);
+		Play.Start(0);
 		QualitySettings.SetQualityLevel(quality);
 		Settings.bloodLevel = 0.5f;
 		PlayerPrefs.SetFloat("Blood", blood);
@@ -110,7 +99,7 @@ public class PanelTests
 	[Fact]
 	public void HudShowsTheHeroAndItsButtonsWork()
 	{
-		StartAt(1);
+		Play.Start(1);
 		string hud = Screen();
 		Assert.Contains("texture bloodBG (787, 731, 87, 11)", hud);
 		Assert.Contains("label \"30\" (909, 726", hud);
@@ -132,7 +121,7 @@ public class PanelTests
 	[Fact]
 	public void HelpHudToggleMinimapAndErrorOpenAndClose()
 	{
-		StartAt(1);
+		Play.Start(1);
 		Play.Do("key F1");
 		Assert.Contains("texture helpPanel", Screen());
 		Play.Do("click 500 640", "key G");
@@ -159,7 +148,7 @@ public class PanelTests
 	[Fact]
 	public void EscapeClosesHelpThenErrorThenLootThenInventoryThenTogglesSettings()
 	{
-		StartAt(1);
+		Play.Start(1);
 		Play.Do("key I");
 		Play.Get<Hero>("Hero").enemyInv = GameObject.Find("Crate");
 		Settings.displayLoot = true;
@@ -187,7 +176,7 @@ public class PanelTests
 	[InlineData(512, 300, "", true)]
 	public void AllowClickRefusesWorldClicksOverTheHudAndPanels(int x, int y, string state, bool allowed)
 	{
-		StartAt(1);
+		Play.Start(1);
 		Settings.displayGUI = state != "nogui";
 		Settings.displayMiniMap = state == "map";
 		Settings.displayHelp = state == "help";
@@ -199,7 +188,7 @@ public class PanelTests
 	[Fact]
 	public void CursorShowsWhatThePointerIsOver()
 	{
-		StartAt(1);
+		Play.Start(1);
 		Play.Do("aim 6 0 6");
 		Assert.Equal("cNormal", Cursor);
 		Play.Do("aim 0 1 20");
@@ -219,11 +208,11 @@ public class PanelTests
 	[Fact]
 	public void DayPutsTheLampsOutAndNightLampsBlink()
 	{
-		StartAt(1);
+		Play.Start(1);
 		Assert.Null(GameObject.Find("Lamp"));
 		Assert.Null(GameObject.Find("_FLASH"));
 		Assert.Equal(new Color(0.42f, 0.42f, 0.42f), RenderSettings.ambientLight);
-		StartAt(2);
+		Play.Start(2);
 		Assert.Equal(new Color(0f, 0f, 0f), RenderSettings.ambientLight);
 		Light lamp = Play.Get<Light>("Lamp");
 		var seen = new System.Collections.Generic.HashSet<float>();
@@ -239,7 +228,7 @@ public class PanelTests
 	[Fact]
 	public void PropsBobSwayTurnFaceAndAnimate()
 	{
-		StartAt(2);
+		Play.Start(2);
 		Assert.True(Play.Get<ParticleEmitter>("Campfire").particleCount > 50);
 		Assert.Equal(0.5f, Play.Get<Animation>("Dog")["_sniff"].speed);
 		Assert.Equal(2f, Play.Get<Animation>("Marker3D")["_spin"].speed);
@@ -268,7 +257,7 @@ public class PanelTests
 	[InlineData("explosion", 0.25f, 1f)]
 	public void SmokeStopsEmittingThenGoes(string prefab, float emitTime, float killTime)
 	{
-		StartAt(2);
+		Play.Start(2);
 		var smoke = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Weapons/" + prefab), Vector3.zero, Quaternion.identity);
 		Play.Do(FormattableString.Invariant($"wait {emitTime - 0.1f}"));
 		Assert.True(smoke.particleEmitter.emit);
@@ -283,7 +272,7 @@ public class PanelTests
 	[Fact]
 	public void FlameBurstsThenCalms()
 	{
-		StartAt(2);
+		Play.Start(2);
 		Equip equip = Play.Get<Equip>("Hero");
 		Play.Get<Hero>("Hero").changeWeapon("flame1");
 		equip.WeaponOn();

@@ -9,7 +9,6 @@ public class WalkTests
 	static Transform Field()
 	{
 		Play.Start(1);
-		Settings.displayInv = Settings.displayLoot = Settings.displayError = Settings.displaySettings = false;
 		foreach (string n in new[] { "Raider", "Shooter" }) GameObject.Find(n).transform.position += Vector3.forward * 60;
 		hero = Play.Get<Hero>("Hero");
 		return GameObject.Find("hinge").transform;
