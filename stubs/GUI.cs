@@ -35,7 +35,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector2 pointer = new Vector2(Screen.width / 2, Screen.height / 2);
-        internal static readonly bool[] held = new bool[3], pressed = new bool[3], released = new bool[3];
+        internal static readonly bool[] held = new bool[3], released = new bool[3];
         internal static Vector2 move;
         internal static float wheel;
         internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
@@ -43,7 +43,6 @@ namespace UnityEngine
         /// Clears what lasts only one frame.
         internal static void EndFrame()
         {
-            Array.Clear(pressed, 0, 3);
             Array.Clear(released, 0, 3);
             move = Vector2.zero;
             wheel = 0f;
@@ -56,7 +55,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition => new Vector3(pointer.x, Screen.height - pointer.y, 0f);
         public static bool GetMouseButton(int button) => held[button];
-        public static bool GetMouseButtonDown(int button) => pressed[button];
         public static bool GetMouseButtonUp(int button) => released[button];
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
         public static bool GetKeyUp(string name) => keysUp.Contains(Key(name));

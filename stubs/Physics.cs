@@ -22,7 +22,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform => collider == null ? null : collider.transform;
-        public Rigidbody rigidbody => collider == null ? null : collider.attachedRigidbody;
     }
 
     public class Collider : Component
@@ -30,7 +29,6 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
         public Vector3 center;
-        public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
         internal virtual Vector3 HalfSize => Vector3.one * 0.5f;
 
         /// The world-space box around this collider.
@@ -81,10 +79,7 @@ namespace UnityEngine
         public bool isKinematic;
         public bool detectCollisions = true;
         public bool freezeRotation;
-        public bool useGravity = true;
-        public float mass = 1f;
-        public Vector3 lastForce;
-        public void AddForceAtPosition(Vector3 force, Vector3 position) { lastForce = force; }
+        public void AddForceAtPosition(Vector3 force, Vector3 position) { }
     }
 
     public static class Physics

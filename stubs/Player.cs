@@ -89,13 +89,13 @@ namespace UnityEngine
                     case "click":
                         if (w.Length > 2) MoveTo(new Vector2(Number(w[1]), Number(w[2])));
                         Frame();
-                        Input.held[0] = Input.pressed[0] = true;
+                        Input.held[0] = true;
                         Frame();
                         Input.held[0] = false;
                         Input.released[0] = true;
                         Frame();
                         break;
-                    case "down": Input.held[int.Parse(w[1])] = Input.pressed[int.Parse(w[1])] = true; Frame(); break;
+                    case "down": Input.held[int.Parse(w[1])] = true; Frame(); break;
                     case "up": Input.held[int.Parse(w[1])] = false; Input.released[int.Parse(w[1])] = true; Frame(); break;
                     case "scroll": Input.wheel = Number(w[1]) * 0.1f; Frame(); break;
                     case "key":
