@@ -78,14 +78,12 @@ namespace UnityEngine
         public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         public Component GetComponentInChildren(Type type) => GetComponentsInChildren(type).FirstOrDefault();
-        public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
         public Component[] GetComponentsInChildren(Type type)
         {
             var found = new List<Component>();
             Collect(this, type, found);
             return found.ToArray();
         }
-        public T[] GetComponentsInChildren<T>() where T : Component => GetComponentsInChildren(typeof(T)).Cast<T>().ToArray();
         static void Collect(GameObject g, Type type, List<Component> found)
         {
             if (!g.activeInHierarchy) return;

@@ -117,7 +117,7 @@ namespace UnityEngine
         }
 
         /// The GUI point (y down) where a world position shows, through the main camera.
-        public static Vector2 ScreenPoint(Vector3 world)
+        static Vector2 ScreenPoint(Vector3 world)
         {
             Camera cam = Camera.main;
             if (cam == null) return Input.pointer;

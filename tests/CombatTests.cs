@@ -154,7 +154,7 @@ public class CombatTests
 			Play.Do(turn > 0 ? "key Space" : "frames 1", "wait 5", Aim("Raider", 1.8f), "click", "wait 3");
 		Assert.Equal("Untagged", raider.tag);
 		Assert.DoesNotContain(raider, Play.Get<Battle>("BATTLE").members);
-		Assert.All(raider.GetComponentsInChildren<Rigidbody>(), r => Assert.False(r.isKinematic));
+		Assert.All(raider.GetComponentsInChildren(typeof(Rigidbody)), r => Assert.False(r.rigidbody.isKinematic));
 		Play.Do("wait 10");
 		var decal = GameObject.Find("BloodProjector(Clone)").GetComponent<Projector>();
 		Assert.InRange(decal.orthographicSize, 0.3f, 0.302f);
@@ -192,7 +192,7 @@ public class CombatTests
 		else { body.GetComponent<Hero>().HP = 4; body.GetComponent<Hero>().Damage(hit, attacker, weapon); }
 		Play.Do("frames 5");
 		Assert.Contains("label \"-" + hit + "\"", Screen());
-		Assert.All(body.GetComponentsInChildren<Rigidbody>(), r => Assert.Equal(r.name == "wall_detector", r.isKinematic));
+		Assert.All(body.GetComponentsInChildren(typeof(Rigidbody)), r => Assert.Equal(r.name == "wall_detector", r.rigidbody.isKinematic));
 		Assert.Equal(burst, GameObject.Find("Brain(Clone)") != null);
 		if (burst && target == "Raider")
 			Assert.True(GameObject.Find("BrainProjector(Clone)").GetComponent<Projector>().orthographicSize >= Settings.bloodLevel);

@@ -276,7 +276,7 @@ public class PanelTests
 		Equip equip = Play.Get<Equip>("Hero");
 		Play.Get<Hero>("Hero").changeWeapon("flame1");
 		equip.WeaponOn();
-		ParticleEmitter nozzle = equip.gameObject.GetComponentInChildren<Extinguish>().particleEmitter;
+		ParticleEmitter nozzle = equip.GetComponentInChildren(typeof(Extinguish)).particleEmitter;
 		equip.Flame();
 		Assert.Equal(1600f, nozzle.maxEmission);
 		Assert.Equal(7f, nozzle.localVelocity.z);
