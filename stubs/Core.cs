@@ -14,9 +14,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
-
     public class Object
     {
         static int nextId;
@@ -41,9 +38,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-        public static Object Instantiate(Object original) => Engine.Instantiate(original, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Engine.Instantiate(original, Tuple.Create(position, rotation));
+            Engine.Instantiate(original, position, rotation);
     }
 
     public sealed class GameObject : Object
@@ -121,9 +117,6 @@ namespace UnityEngine
         public Animation animation => owner.animation;
         public Rigidbody rigidbody => owner.rigidbody;
         public Renderer renderer => owner.renderer;
-        public Collider collider => owner.collider;
-        public Light light => owner.light;
-        public Camera camera => owner.camera;
         public AudioSource audio => owner.audio;
         public ParticleEmitter particleEmitter => owner.particleEmitter;
     }
@@ -205,7 +198,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -235,7 +227,6 @@ namespace UnityEngine
             Vector3 d = worldPosition - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
         }
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public Transform Find(string name)
         {
@@ -304,7 +295,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) { values.Remove(key); Write(); }
-        public static void Save() => Write();
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
@@ -473,7 +463,7 @@ namespace UnityEngine
             obj.destroyed = true;
         }
 
-        internal static Object Instantiate(Object original, Tuple<Vector3, Quaternion> place)
+        internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
@@ -485,8 +475,8 @@ namespace UnityEngine
             foreach (var p in pairs) CopyFields(p.Item1, p.Item2, map);
             clone.name = source.name + "(Clone)";
             clone.transform.localScale = source.transform.lossyScale;
-            clone.transform.position = place == null ? source.transform.position : place.Item1;
-            clone.transform.rotation = place == null ? source.transform.rotation : place.Item2;
+            clone.transform.position = position;
+            clone.transform.rotation = rotation;
             building = wasBuilding;
             if (!building) AwakePending();
             return map[original];
@@ -513,7 +503,7 @@ namespace UnityEngine
             return g;
         }
 
-        /// Copies what Unity serializes: for scripts their public (or [SerializeField]) fields, for the
+        /// Copies what Unity serializes: for scripts their public fields, for the
         /// engine's own components all their settings.
         static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
@@ -523,7 +513,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized || f.IsInitOnly) continue;
-                    if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!engine && !f.IsPublic) continue;
                     if (!engine && !Serialized(f.FieldType)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }

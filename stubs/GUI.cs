@@ -50,7 +50,7 @@ namespace UnityEngine
         }
 
         internal static KeyCode Key(string name) =>
-            name == "=" ? KeyCode.Equals : name == "-" ? KeyCode.Minus : name == " " ? KeyCode.Space
+            name == "=" ? KeyCode.Equals : name == "-" ? KeyCode.Minus
             : Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None;
 
         public static Vector3 mousePosition => new Vector3(pointer.x, Screen.height - pointer.y, 0f);

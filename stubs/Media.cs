@@ -133,7 +133,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
+        const float nearClipPlane = 0.3f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
 
@@ -161,17 +161,13 @@ namespace UnityEngine
         }
     }
 
-    public class AnimationClip : Object
-    {
-        public float length => 1f;
-    }
+    public class AnimationClip : Object { }
 
     public class AnimationState
     {
         public string name;
         public float time;
         public float speed = 1f;
-        public float length => 1f;
     }
 
     public class Animation : Behaviour
@@ -190,7 +186,6 @@ namespace UnityEngine
                 return s;
             }
         }
-        public bool isPlaying => playing != null;
         public bool IsPlaying(string name) => playing != null && playing.name == name;
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string name) { Switch(name); return true; }

@@ -21,7 +21,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-        public Transform transform => collider == null ? null : collider.transform;
     }
 
     public class Collider : Component
@@ -91,7 +90,6 @@ namespace UnityEngine
         internal static List<Collider> Colliders() => Engine.All<Collider>().Where(c => c.enabled).ToList();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) => Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) =>
             Cast(Colliders(), ray.origin, ray.direction, distance, layerMask, false, out hitInfo);
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) =>
@@ -215,7 +213,6 @@ namespace UnityEngine
         }
         public void ResetPath() => path = false;
         public void Stop() => stopped = true;
-        public void Resume() => stopped = false;
 
         /// One frame's walk straight toward the destination, in the horizontal plane, facing the way.
         internal void Move()

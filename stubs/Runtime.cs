@@ -8,7 +8,6 @@ namespace Boo.Lang.Runtime
 {
     public static class RuntimeServices
     {
-        public static string op_Addition(string lhs, string rhs) => lhs + rhs;
         public static string op_Addition(string lhs, object rhs) => lhs + rhs;
         public static bool EqualityOperator(object lhs, object rhs) => Equals(lhs, rhs);
     }
