@@ -73,6 +73,7 @@ public static class Levels
 				return g;
 			});
 		Player.AddPrefab("Armor/tyron", () => Thing("tyron", Vector3.zero, Vector3.zero, false, Color.blue));
+		Player.AddPrefab("Helmets/gas1", () => Thing("gas1", Vector3.zero, Vector3.zero, false, Color.green));
 	}
 
 	/// The start menu (0) and the intro (5): the GUI, the battle engine, a camera and the terrain.
@@ -100,7 +101,6 @@ public static class Levels
 		cam.transform.rotation = Quaternion.Euler(50, 0, 0);
 		Add<MouseOrbit>(cam);
 		new GameObject("InvCamera").AddComponent<Camera>();
-		Add<LightSettings>(new GameObject("Light Settings"));
 		if (day) Lamp("_SUN", new Vector3(0, 30, 0)).intensity = 0.8f;
 		Lamp("_FLASH", new Vector3(0, 10, 0));
 		var lamp = Lamp("Lamp", new Vector3(-2, 3, -4));
@@ -135,7 +135,7 @@ public static class Levels
 		var crate = Thing("Crate", new Vector3(4, 0.5f, 3), Vector3.one, false, new Color(0.6f, 0.5f, 0.3f));
 		crate.transform.localScale = new Vector3(1.2f, 1, 1.2f);
 		crate.tag = "Respawn";
-		Add<Equip>(crate).inv = new[] { "ball,24", "stimpack,2", "pPistol,1", "flame1,1", "gas,30", "mineBolt,1", "gas1,1", "tyron,5" };
+		Add<Equip>(crate).inv = new[] { "ball,24", "stimpack,2", "pPistol,1", "flame1,1", "gas,30", "mineBolt,1", "mineBulldog,1", "mineHedgehog,1", "gas1,1", "tyron,5" };
 
 		Thing("Wall", new Vector3(-4, 1.5f, 3), new Vector3(0.3f, 3, 4), true, new Color(0.7f, 0.7f, 0.7f)).tag = "Nopasaran";
 		var door = Thing("Door", new Vector3(0, 1, 8), new Vector3(2, 2, 1), true, null);
@@ -169,7 +169,7 @@ public static class Levels
 		old.a_IdleSpeed = 2;
 	}
 
-	/// What every level has: the GUI with its tables, the battle engine and the terrain.
+	/// What every level has: the GUI with its tables, the battle engine, the saved settings and the terrain.
 	static void Common(Camera map)
 	{
 		var hgui = new GameObject("HGUI");
@@ -187,6 +187,7 @@ public static class Levels
 		Add<TrapStat>(hgui);
 		Add<Story>(hgui);
 		Add<Battle>(new GameObject("BATTLE"));
+		Add<LightSettings>(new GameObject("Light Settings"));
 		var terrain = new GameObject("Terrain").AddComponent<Terrain>();
 		terrain.terrainData = new TerrainData { name = "terrain" };
 		Add<myGrass>(terrain.gameObject).grassSpeed = 0.5f;

@@ -838,6 +838,7 @@ public class GUI_Stat : MonoBehaviour
 					}
 					
 					Settings.displayLoot = false;
+					startIndex = 0;
 					invEquip.invi.Clear();
 					heroScript.enemyInv = null;
 				}

@@ -131,14 +131,24 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void TrappedEnemyLosesItsTurn()
+	public void EnemyHeldByABulldogFromTheCrateLosesItsTurns()
 	{
-		var hero = Start(15);
-		Put("Raider", 0, 16);
+		Play.Start(1);
+		var hero = Play.Get<Hero>("Hero");
+		Play.Do("aim 4 1 3", "click", "wait 4", "mouse 500 400", "scroll -1", "wait 0.3", "scroll -1", "wait 0.3", "click 488 550", "click 570 617");
+		Put("Hero", 0, 15);
+		Play.Do("key I", "click 242 210", "key Escape");
+		Put("Hero", 0, 13);
+		Put("Raider", 0, 17);
 		Engage("Raider");
-		Play.Get<AI>("Raider").trapped = true;
 		Play.Do("key Space", "wait 4");
-		Assert.Equal((30, new Vector3(0, 0, 16)), (hero.HP, Play.Get<AI>("Raider").transform.position));
+		AI raider = Play.Get<AI>("Raider");
+		Vector3 held = raider.transform.position;
+		Assert.True(raider.trapped);
+		Assert.Equal((30, 34 - 15), (hero.HP, raider.HP));
+		Assert.Contains("sound Weapons/trap", Play.Log.ToString());
+		Play.Do("key Space", "wait 4");
+		Assert.Equal((30, held), (hero.HP, raider.transform.position));
 	}
 
 	[Fact]

@@ -35,7 +35,9 @@ public class InventoryTests
 		Assert.Equal("stimpack,1 ball,24", Inv("Hero"));
 		Assert.StartsWith("stimpack,1 pPistol,1", Inv("Crate"));
 
-		Play.Do("mouse 500 400", "scroll -1", "wait 0.3", "scroll -1", "wait 0.3", "click 488 550", "frames 1");
+		Play.Do("mouse 500 400");
+		for (int i = 0; i < 4; i++) Play.Do("scroll -1", "wait 0.3");
+		Play.Do("click 488 550", "frames 1");
 		Assert.Equal("max weight exceeded", Settings.errorMessage);
 		Play.Do("key Escape", "click 450 617", "frames 1");
 		Assert.True(Settings.displayError);
@@ -43,6 +45,12 @@ public class InventoryTests
 		Assert.EndsWith("gas1,1 tyron,5", Inv("Crate"));
 		Play.Do("key Escape", "click 570 617");
 		Assert.False(Settings.displayLoot);
+
+		Play.Get<Clan>("Hero").ST = 10;
+		Play.Do("aim 4 1 3", "click", "wait 1", "mouse 500 400", "scroll -1", "wait 0.3", "click 450 617");
+		Assert.Equal("", Inv("Crate"));
+		Assert.False(Settings.displayLoot);
+		Assert.Equal(0, Play.Get<GUI_Stat>("HGUI").startIndex);
 	}
 
 	[Fact]
@@ -79,6 +87,7 @@ public class InventoryTests
 		Assert.Contains("\"Armor Class: 42\"", log);
 		Assert.Contains("\"RP-12\\nDmg: 7-13", log);
 		Assert.Contains("\"Armor\\n40\\n16\"", log);
+		Assert.Contains("gas1(Clone) [Untagged] at (0.0, 1.7, 0.0)", log);
 
 		Play.Do("click 242 210", "scroll -1", "wait 0.2", "screen");
 		Assert.Equal("fist", kit.currentWeapon);

@@ -34,12 +34,18 @@ public class PanelTests
 		Assert.Equal("", Open());
 
 		Play.Start(1, prefs);
-		File.Delete(prefs);
 		Assert.Equal(4, QualitySettings.GetQualityLevel());
 		Assert.False(Settings.grass);
 		Assert.Equal(0f, Terrain.activeTerrain.detailObjectDistance);
 		Assert.Equal(0, (int)Play.Get<Water>("Daylight Water").m_RefractLayers);
 		Assert.Equal(1f, Settings.bloodLevel);
+
+		Play.Start(0, prefs);
+		File.Delete(prefs);
+		Play.Do("click 512 179", "frames 1");
+		panel = Screen();
+		Assert.Contains("label \"Beautiful\"", panel);
+		Assert.Contains("label \"Off\" (512, 330", panel);
 	}
 
 	[Fact]
