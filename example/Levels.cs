@@ -126,7 +126,7 @@ public static class Levels
 
 		Enemy("Raider", new Vector3(0, 0, 20), 180, "kukri", new[] { "kukri,1", "stimpack,1" }, 0);
 		Enemy("Shooter", new Vector3(-12, 0, 18), 180, "gecko", new[] { "gecko,1", "9mm,12" }, 2);
-		var friend = Creature("Vasya", new Vector3(2, 0, -2), 0, 0, 1, "fist", new string[0], false);
+		var friend = Creature("Vasya", new Vector3(1, 0, -3), 0, 0, 1, "fist", new string[0], false);
 		var ai = Add<AI>(friend);
 		ai.Balloon = balloon;
 		ai.satellite = true;

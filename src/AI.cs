@@ -137,7 +137,7 @@ public class AI : MonoBehaviour
 			if (!animation.IsPlaying(attackClip) && agent.hasPath && oldState==walk && Vector3.Distance(oldPosition,transform.position)<0.05f) {
 				EndTurn();
 				Stop();
-				transform.position+=Vector3.back*0.1f;
+				transform.position-=transform.forward*0.1f;
 				transform.Rotate(0,Random.Range(-45,45),0);			
 			}
 			oldPosition = transform.position;

@@ -674,7 +674,7 @@ public class Hero : MonoBehaviour
 			if (walk && state == walk && Vector3.Distance(position, transform.position) < 0.1f)
 			{
 				Stop();
-				transform.position = transform.position + Vector3.back * 0.1f;
+				transform.position = transform.position - transform.forward * 0.1f;
 				transform.Rotate(0f, UnityEngine.Random.Range(-45, 45), 0f);
 			}
 

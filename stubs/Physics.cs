@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics and navigation (UnityEngine.Collider and its kinds, Rigidbody,
 // Physics, RaycastHit, LayerMask, NavMeshAgent, NavMeshPath): colliders are world-space boxes, casts are
-// plain ray-box tests, triggers are box overlaps checked each frame, and agents walk straight lines.
+// plain ray-box tests, triggers are box overlaps checked each frame, and agents walk straight lines that
+// solid obstacles and other agents stop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +32,7 @@ namespace UnityEngine
         internal virtual Vector3 HalfSize => Vector3.one * 0.5f;
 
         /// The world-space box around this collider.
-        internal void Bounds(out Vector3 min, out Vector3 max)
+        internal virtual void Bounds(out Vector3 min, out Vector3 max)
         {
             Vector3 h = HalfSize;
             min = Vector3.one * float.MaxValue;
@@ -70,6 +71,15 @@ namespace UnityEngine
                 float along = Math.Max(height * 0.5f, radius);
                 return new Vector3(direction == 0 ? along : radius, direction == 1 ? along : radius, direction == 2 ? along : radius);
             }
+        }
+
+        /// Round about its axis: a standing capsule keeps its box as its body turns.
+        internal override void Bounds(out Vector3 min, out Vector3 max)
+        {
+            if (direction != 1) { base.Bounds(out min, out max); return; }
+            Vector3 c = transform.TransformPoint(center);
+            min = c - HalfSize;
+            max = c + HalfSize;
         }
     }
 
@@ -144,6 +154,9 @@ namespace UnityEngine
         static bool Inside(Vector3 p, Vector3 min, Vector3 max) =>
             p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
 
+        internal static bool Overlap(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax) =>
+            aMin.x < bMax.x && bMin.x < aMax.x && aMin.y < bMax.y && bMin.y < aMax.y && aMin.z < bMax.z && bMin.z < aMax.z;
+
         internal static void ResetContacts() => contacts.Clear();
 
         /// Sends OnTriggerEnter and OnTriggerExit to the scripts of both objects of each trigger pair.
@@ -156,9 +169,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     if (!all[i].isTrigger && !all[j].isTrigger || all[i].gameObject == all[j].gameObject) continue;
-                    var a = boxes[i]; var b = boxes[j];
-                    if (a.Item1.x < b.Item2.x && b.Item1.x < a.Item2.x && a.Item1.y < b.Item2.y && b.Item1.y < a.Item2.y
-                        && a.Item1.z < b.Item2.z && b.Item1.z < a.Item2.z)
+                    if (Overlap(boxes[i].Item1, boxes[i].Item2, boxes[j].Item1, boxes[j].Item2))
                         now[(Math.Min(all[i].id, all[j].id), Math.Max(all[i].id, all[j].id))] = Tuple.Create(all[i], all[j]);
                 }
             foreach (var p in now.Where(p => !contacts.ContainsKey(p.Key)).ToList()) Tell(p.Value, "OnTriggerEnter");
@@ -222,8 +233,26 @@ namespace UnityEngine
             d.y = 0f;
             float dist = d.magnitude, step = speed * Time.deltaTime;
             if (dist < 1e-4f) return;
-            transform.position += dist <= step ? d : d / dist * step;
+            Vector3 move = dist <= step ? d : d / dist * step;
+            if (!Blocked(move)) transform.position += move;
             transform.rotation = Quaternion.LookRotation(d);
+        }
+
+        /// As the navigation mesh leaves static obstacles out and agents keep apart: whether the step takes this
+        /// object's collider into a solid one of another object that it did not touch before. Colliders on the
+        /// Ignore Raycast layer, on physics bodies, or whose top is within a step of the feet are passed by.
+        bool Blocked(Vector3 move)
+        {
+            Collider own = GetComponent<Collider>();
+            if (!own) return false;
+            own.Bounds(out Vector3 min, out Vector3 max);
+            float feet = transform.position.y;
+            return Physics.Colliders().Any(c =>
+            {
+                if (c.gameObject == gameObject || c.isTrigger || c.gameObject.layer == 2 || c.GetComponent<Rigidbody>()) return false;
+                c.Bounds(out Vector3 cMin, out Vector3 cMax);
+                return cMax.y > feet + 0.4f && Physics.Overlap(min + move, max + move, cMin, cMax) && !Physics.Overlap(min, max, cMin, cMax);
+            });
         }
     }
 }

@@ -54,6 +54,7 @@ public class StartTests
 	public void ThePortalNeedsItsItemThenSavesFadesAndLoadsTheNextLevel()
 	{
 		Play.Start(1);
+		GameObject.Find("Vasya").SetActive(false); // the friend would wander into the hero's way
 		Play.Do("aim 8 0 -6", "click", "wait 5");
 		Assert.Contains("GasMyas", Screen());
 		Assert.Equal("water_tower", Application.loadedLevelName);

@@ -42,17 +42,24 @@ public class WalkTests
 	}
 
 	[Fact]
-	public void HeroWhoseAgentStopsIsFreedByCheckStalling()
+	public void RunIntoTheCrateStopsAtItsSideUntilCheckStallingFreesTheHero()
 	{
 		Field();
-		Play.Do("aim -10 0 -2", "click", "wait 0.5");
-		hero.GetComponent<NavMeshAgent>().Stop();
+		Play.Do("aim 8 0 6", "click", "frames 5");
 		Vector3 at = hero.transform.position;
+		for (int i = 0; i < 200 && (i == 0 || hero.transform.position != at); i++)
+		{
+			at = hero.transform.position;
+			Play.Do("frames 1");
+		}
+		Assert.True(hero.walk);
+		Assert.Equal(3.4f, at.x + 0.3f, 1);
+		Vector3 back = -hero.transform.forward * 0.1f;
 		float yaw = hero.transform.eulerAngles.y;
-		Play.Do("wait 0.7");
+		Play.Do("wait 0.6");
 		Assert.False(hero.walk);
 		Assert.True(hero.animation.IsPlaying("_idle"));
-		Assert.True(Vector3.Distance(at + Vector3.back * 0.1f, hero.transform.position) < 1e-4f);
+		Assert.True(Vector3.Distance(at + back, hero.transform.position) < 1e-4f);
 		Assert.NotEqual(yaw, hero.transform.eulerAngles.y, 1);
 		Play.Do("aim 0 0 -3", "click", "wait 0.5");
 		Assert.True(hero.walk);
@@ -156,6 +163,7 @@ public class WalkTests
 	public void WallNearTheHeroFadesOutAndComesBackEachTime()
 	{
 		Field();
+		GameObject.Find("Vasya").SetActive(false); // the friend would wander into the hero's way
 		Renderer wall = GameObject.Find("Wall").renderer;
 		for (int i = 0; i < 2; i++)
 		{
