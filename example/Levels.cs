@@ -203,7 +203,7 @@ public static class Levels
 		return g;
 	}
 
-	/// A body: clan, kit, agent, animation, ragdoll limbs with the kit's mounts, a mesh and a collider.
+	/// A body: clan, kit, agent, animation, ragdoll limbs with the kit's mounts, a mesh and a character controller.
 	static GameObject Creature(string name, Vector3 at, float yAngle, int clan, int lvl, string weapon, string[] loot, bool hero)
 	{
 		var g = new GameObject(name) { tag = "Creature", layer = 30 };
@@ -215,7 +215,7 @@ public static class Levels
 		g.AddComponent<NavMeshAgent>();
 		g.AddComponent<Animation>().clip = new AnimationClip { name = "_idle" };
 		Add<Ragdoll2>(g);
-		var capsule = g.AddComponent<CapsuleCollider>();
+		var capsule = g.AddComponent<CharacterController>();
 		capsule.center = new Vector3(0, 1, 0);
 		capsule.radius = 0.3f;
 		Add<DoorAgent>(g);

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's physics and navigation (UnityEngine.Collider and its kinds, Rigidbody,
-// Physics, RaycastHit, LayerMask, NavMeshAgent, NavMeshPath): colliders are world-space boxes, casts are
+// Stand-in for the Unity engine's physics and navigation (UnityEngine.Collider and its kinds, CharacterController,
+// Rigidbody, Physics, RaycastHit, LayerMask, NavMeshAgent, NavMeshPath): colliders are world-space boxes, casts are
 // plain ray-box tests, triggers are box overlaps checked each frame, and agents walk straight lines that
 // solid obstacles and other agents stop.
 using System;
@@ -82,6 +82,9 @@ namespace UnityEngine
             max = c + HalfSize;
         }
     }
+
+    /// The capsule a character walks with.
+    public class CharacterController : CapsuleCollider { }
 
     public class Rigidbody : Component
     {

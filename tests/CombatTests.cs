@@ -173,6 +173,21 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void EnemyWalksPastTheBodyOfTheFriendItKilled()
+	{
+		var hero = Start(12);
+		var friend = GameObject.Find("Vasya");
+		friend.GetComponent<AI>().HP = 1;
+		Put("Vasya", 0, 14.5f);
+		Put("Raider", 0, 17);
+		Engage("Raider");
+		for (int turn = 0; turn < 6 && hero.HP == 30; turn++)
+			Play.Do("key Space", "wait 5");
+		Assert.Equal("Untagged", friend.tag);
+		Assert.True(hero.HP < 30);
+	}
+
+	[Fact]
 	public void HeroDeathLoadsTheLevelAgain()
 	{
 		var hero = Start(15);
