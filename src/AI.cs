@@ -594,7 +594,7 @@ public class AI : MonoBehaviour
 				if (!agent.hasPath) {
 
 				float distanceToHero = 100;
-				if (satellite) { //for satellites if hero reach craddle
+				if (satellite && herost) { //for satellites if hero reach craddle
 					GameObject hObj = GameObject.Find("Hero");	
 					craddle = hObj.transform.position;
 					distanceToHero = Vector3.Distance(hObj.transform.position, gameObject.transform.position);

@@ -184,7 +184,7 @@ public class Battle : MonoBehaviour {
 				// In FalloutMode enemies act one after another; otherwise they all act at once and
 				// the loop below waits for all of them.
 				if(Settings.FalloutMode)
-					while(cScript.myTurn)
+					while(cScript && cScript.myTurn)
 						yield return null;
 			}
 		}
@@ -193,7 +193,7 @@ public class Battle : MonoBehaviour {
 		while (!my_turn){
 			bool canI = true;
 			foreach (GameObject c in members.ToArray()){
-				AI cScript = c.GetComponent("AI") as AI;
+				AI cScript = c ? c.GetComponent("AI") as AI : null;
 				if(cScript){
 					if(cScript.myTurn)
 						canI = false;
@@ -366,8 +366,8 @@ public class Combat : MonoBehaviour {
 	static public bool miss(GameObject attacker, GameObject defender, string weapon){
 		bool ok = false;
 		
-		// Chance 95 still misses when the roll is 96 to 99; chance 0 always misses.
-		if(Random.Range(0, 100) > getChance (attacker, defender, weapon))
+		// Chance 95 still misses when the roll is 95 to 99; chance 0 always misses.
+		if(Random.Range(0, 100) >= getChance (attacker, defender, weapon))
 			ok = true;
 		
 		return ok;

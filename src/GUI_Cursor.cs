@@ -89,8 +89,8 @@ public virtual void  ShowCursor (){
 				var itemTag=vfx.collider.transform.tag;
 				if (itemTag=="Creature"){
 					var enemyClan=vfx.collider.GetComponent("Clan") as Clan;
-						// Returning here draws no cursor at all for this frame.
-						if(!enemyClan)return; // no Clan script at Creature ( can be dead monster - script destroyed)
+						// Without a Clan the normal cursor is drawn.
+						if(enemyClan) // no Clan script at Creature ( can be dead monster - script destroyed)
 						// Any nonzero clan shows the battle cursor.
 						if (enemyClan.clan!=0) Cursor=cBattle;
 				}

@@ -502,7 +502,7 @@ public class GUI_Stat : MonoBehaviour
 		string itemPropstr = string.Empty;
 
 		// Tooltip categories follow item code ranges: under 10 ammo, 10-19 armour, 20-29 weapon,
-		// 30-40 drugs, 41-50 traps. Codes of 51 and above get only a weight line.
+		// 30-39 drugs, 40-49 traps. Codes of 50 and above get only a weight line.
 		int ItemNum = ItemStat.getItem(itemName)[0];
 		if (ItemNum < 10) {
 			itemPropstr += "Ammo";
@@ -532,7 +532,7 @@ public class GUI_Stat : MonoBehaviour
 
 			itemTypestr += "\nAttack: ";
 			itemPropstr += "\n" + WeaponStat.getWeapon(itemName)[1] + " AP";
-		} else if (ItemNum < 41) {
+		} else if (ItemNum < 40) {
 			itemPropstr += "Drugs";
 			itemTypestr += "\nEffect: ";
 			
@@ -540,7 +540,7 @@ public class GUI_Stat : MonoBehaviour
 			itemTypestr += "\nValue: ";
 
 			itemPropstr += "\n30";
-		} else if (ItemNum < 51) {
+		} else if (ItemNum < 50) {
 			itemPropstr += "Traps";
 			
 			itemTypestr += "\nDetection: ";

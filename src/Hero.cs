@@ -251,7 +251,7 @@ public class Hero : MonoBehaviour
 					if (distanceAP == 0) return;
 				}
 
-				if (creatureHint != string.Empty)
+				if (!string.IsNullOrEmpty(creatureHint))
 				{
 					GUI_hint_script.displayHint = true;
 					GUI_hint_script.displayPath = false;
@@ -813,9 +813,9 @@ public class Hero : MonoBehaviour
 
 		if (agent.hasPath && !walk)
 		{
-			// dest stays zero when no click happened this frame, so the walk-or-run choice is then
-			// measured from the world origin.
-			if (Vector3.Distance(transform.position, dest) < min_distance * 7)
+			// The walk-or-run choice is measured to the agent's destination, which holds also on
+			// frames without a click.
+			if (Vector3.Distance(transform.position, agent.destination) < min_distance * 7)
 				Walk();
 			else
 				Run();

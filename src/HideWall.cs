@@ -63,6 +63,8 @@ public class HideWall : MonoBehaviour
             o.renderer.material.color = c;
             yield return new WaitForSeconds(0.01f);
         }
+        // A DisAppear started since has lowered the alpha again; the wall stays faded for it.
+        if (o.renderer.material.color.a < 1.0f) yield break;
         o.renderer.material.shader = s;
         // Back on Default so raycasts hit the wall again.
         o.layer = LayerMask.NameToLayer("Default");

@@ -51,6 +51,9 @@ public class LightSettings : MonoBehaviour
 		if (PlayerPrefs.HasKey("Water"))
 			Settings.realisticWater = (PlayerPrefs.GetInt("Water") > 0) ? true : false;
 		
+		if (PlayerPrefs.HasKey("Blood"))
+			Settings.bloodLevel = PlayerPrefs.GetFloat("Blood");
+		
 		waterObj = GameObject.Find("Daylight Water");
 	
 		// Scenes without the "Daylight Water" object stop here.
@@ -64,9 +67,6 @@ public class LightSettings : MonoBehaviour
 			waterScript.m_RefractLayers = -1;
 		else
 			waterScript.m_RefractLayers = 0;
-
-		if (PlayerPrefs.HasKey("Blood"))
-			Settings.bloodLevel = PlayerPrefs.GetFloat("Blood");
 	}
 	
 	public virtual void Update ()

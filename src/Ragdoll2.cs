@@ -69,10 +69,10 @@ public class Ragdoll2 : MonoBehaviour
     {
         foreach (Component ua in c)
         {
-            // Stops at the first destroyed limb, leaving any remaining ones untouched.
-            if (ua.gameObject == null)
+            // Destroyed limbs are skipped; the remaining ones are still stripped.
+            if (!ua)
             {
-                return;
+                continue;
             }
             Destroy(ua.gameObject.GetComponent("CharacterJoint"));
             Destroy(ua.gameObject.GetComponent("Rigidbody"));
@@ -108,6 +108,7 @@ public class Ragdoll2 : MonoBehaviour
         }
         foreach (Component ua in c)
         {
+            if (!ua) continue;
             if (ua.gameObject.name != "wall_detector")
             {
                 ua.rigidbody.isKinematic = false;

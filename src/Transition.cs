@@ -47,6 +47,9 @@ public class Transition : MonoBehaviour
     }
     public virtual void NewGame()
     {
+        // Pass saves a hero that is present, so it runs first and the keys are cleared after it;
+        // the next level starts with default state.
+        Pass("intro", null);
         PlayerPrefs.DeleteKey("Inventory");
         PlayerPrefs.DeleteKey("currentWeapon");
         PlayerPrefs.DeleteKey("currentArmor");
@@ -55,9 +58,6 @@ public class Transition : MonoBehaviour
         PlayerPrefs.DeleteKey("currentHelmet");
         PlayerPrefs.DeleteKey("Location");
         PlayerPrefs.DeleteKey("HP");
-        // Clears the saved keys before starting the intro, so the next level starts with default
-        // state.
-        Pass("intro", null);
     }
     public virtual void Update() { }
     public virtual void Main() { }

@@ -197,7 +197,7 @@ namespace UnityEngine
         public float speed = 3.5f;
         public int avoidancePriority = 50;
         public bool updatePosition = true;
-        [NonSerialized] Vector3 destination;
+        [field: NonSerialized] public Vector3 destination { get; private set; }
         [NonSerialized] bool path, stopped;
 
         public bool hasPath => path;

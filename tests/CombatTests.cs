@@ -172,10 +172,13 @@ public class CombatTests
 		Assert.Contains("Weapons/img/kukri", Screen());
 	}
 
-	[Fact]
-	public void EnemyWalksPastTheBodyOfTheFriendItKilled()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void EnemyWalksPastTheBodyOfTheFriendItKilled(bool oneAfterAnother)
 	{
 		var hero = Start(12);
+		Settings.FalloutMode = oneAfterAnother;
 		var friend = GameObject.Find("Vasya");
 		friend.GetComponent<AI>().HP = 1;
 		Put("Vasya", 0, 14.5f);
@@ -185,6 +188,7 @@ public class CombatTests
 			Play.Do("key Space", "wait 5");
 		Assert.Equal("Untagged", friend.tag);
 		Assert.True(hero.HP < 30);
+		Assert.DoesNotContain("exception", Play.Log.ToString());
 	}
 
 	[Fact]

@@ -176,6 +176,15 @@ public class WalkTests
 			Assert.Equal("Diffuse", wall.material.shader.name);
 			Assert.Equal(0, wall.gameObject.layer);
 		}
+		// Out of reach and back within the fade's time: the later fade wins.
+		Play.Do("aim -3 0 0", "click", "wait 4");
+		Transform hero = GameObject.Find("Hero").transform;
+		Vector3 near = hero.position;
+		hero.position = new Vector3(0, 0, -3);
+		Play.Do("frames 3");
+		hero.position = near;
+		Play.Do("wait 2");
+		Assert.Equal("Transparent/Diffuse with Shadow", wall.material.shader.name);
 	}
 
 	[Theory]
