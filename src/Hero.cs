@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -118,7 +117,7 @@ public class Hero : MonoBehaviour
 		attack_distance = (float)WeaponStat.getWeapon(equipScript.currentWeapon)[0] / 10f;
 		attack_AP = WeaponStat.getWeapon(equipScript.currentWeapon)[1];
 		attackClip = WeaponStat.getWeaponClip(equipScript.currentWeapon)[1];
-		animation[RuntimeServices.op_Addition(attackClip, "0")].speed = 0.35f;
+		animation[attackClip + "0"].speed = 0.35f;
 		animation.CrossFade("_idle");
 		animation["_fiddle"].speed = 0.75f;
 		curAP = AP;
@@ -133,7 +132,7 @@ public class Hero : MonoBehaviour
 		equipScript.currentWeapon = weapon;
 		attack_AP = WeaponStat.getWeapon(equipScript.currentWeapon)[1];
 		attackClip = WeaponStat.getWeaponClip(equipScript.currentWeapon)[1];
-		animation[RuntimeServices.op_Addition(attackClip, "0")].speed = 0.35f;
+		animation[attackClip + "0"].speed = 0.35f;
 		attack_distance = (float)WeaponStat.getWeapon(equipScript.currentWeapon)[0] / 10f;
 		if (battleScript.battle)
 			equipScript.WeaponOn();
@@ -142,7 +141,7 @@ public class Hero : MonoBehaviour
 		// holder.
 		equipScript.holder = 0;
 		if (battleScript.battle)
-			animation.CrossFade(RuntimeServices.op_Addition(attackClip, "0"));
+			animation.CrossFade(attackClip + "0");
 	}
 
 	public virtual void reloadWeapon()
@@ -211,7 +210,7 @@ public class Hero : MonoBehaviour
 
 					if (animation[attackClip].time > 0.4f)
 					{
-						animation.CrossFade(RuntimeServices.op_Addition(attackClip, "0"));
+						animation.CrossFade(attackClip + "0");
 						attacking = false;
 						// myEnemy is cleared before Attack is called, so a flame attack always
 						// passes null: AP is charged and ammo is taken, but no damage is dealt
@@ -406,7 +405,7 @@ public class Hero : MonoBehaviour
 		if (battleScript.battle)
 		{
 			equipScript.WeaponOn();
-			animation.CrossFade(RuntimeServices.op_Addition(attackClip, "0"));
+			animation.CrossFade(attackClip + "0");
 		}
 		else
 			animation.CrossFade("_idle");
@@ -477,7 +476,7 @@ public class Hero : MonoBehaviour
 		}
 
 		myEnemy = null;
-		animation.CrossFade(RuntimeServices.op_Addition(attackClip, "0"), 1f);
+		animation.CrossFade(attackClip + "0", 1f);
 	}
 
 	public virtual bool isVisible(GameObject enemy)
@@ -530,7 +529,7 @@ public class Hero : MonoBehaviour
 					ai = (AI)obj.GetComponent("AI");
 					// The hint shows current HP against the full HP from Combat, e.g. "H: 12 /
 					// 30".
-					creatureHint = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("H: ", ai.HP.ToString()), " / "), (object)Combat.getHP(obj));
+					creatureHint = "H: " + ai.HP + " / " + Combat.getHP(obj);
 				}
 
 				Clan clan = (Clan)obj.GetComponent("Clan");
@@ -553,7 +552,7 @@ public class Hero : MonoBehaviour
 					if (cur > 22)
 					{
 						if (!equipScript.ammoInHolder())
-							creatureHint = RuntimeServices.op_Addition(creatureHint, "\nNo Ammo");
+							creatureHint += "\nNo Ammo";
 
 						else
 						{
@@ -562,7 +561,7 @@ public class Hero : MonoBehaviour
 							// and does not move the hero.
 							if (!isVisible(obj))
 								chance = 0;
-							creatureHint = RuntimeServices.op_Addition(creatureHint, RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", (object)chance), " %"));
+							creatureHint += "\n" + chance + " %";
 							if (chance == 0)
 							{
 								if (Input.GetMouseButtonUp(0))
@@ -641,7 +640,7 @@ public class Hero : MonoBehaviour
 		stealing = false;
 		spoils = null;
 		if (battleScript.battle)
-			animation.CrossFade(RuntimeServices.op_Addition(attackClip, "0"), 0.487f);
+			animation.CrossFade(attackClip + "0", 0.487f);
 		else
 			animation.CrossFade("_idle");
 	}
@@ -725,7 +724,7 @@ public class Hero : MonoBehaviour
 			if (animation)
 				animation.CrossFade("_hit", 0);
 			if (hit > 1)
-				Say(RuntimeServices.op_Addition("-", hit.ToString()), 2);
+				Say("-" + hit, 2);
 			int tmp = HP;
 			HP -= hit;
 			string weapClip = WeaponStat.getWeaponClip(currentWeapon)[2];

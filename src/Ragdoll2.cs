@@ -88,7 +88,7 @@ public class Ragdoll2 : MonoBehaviour
     {
         // Being the attacker of itself marks the body as burnt, which weakens the push and
         // suppresses blood.
-        if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(attacker.GetInstanceID(), gameObject.GetInstanceID()))
+        if (attacker.GetInstanceID() == gameObject.GetInstanceID())
         {
             burnt = true;
         }

@@ -23,11 +23,11 @@ public class Saver : MonoBehaviour
             {
                 if (i != equipScript.invi.Count - 1)
                 {
-                    str = Boo.Lang.Runtime.RuntimeServices.op_Addition(str, Boo.Lang.Runtime.RuntimeServices.op_Addition(equipScript.invi[i].ToString(), "*"));
+                    str += equipScript.invi[i].ToString() + "*";
                 }
                 else
                 {
-                    str = Boo.Lang.Runtime.RuntimeServices.op_Addition(str, equipScript.invi[i].ToString());
+                    str += equipScript.invi[i].ToString();
                 }
             }
         }

@@ -32,7 +32,7 @@ public class Transition : MonoBehaviour
                 }
                 if (!contains)
                 {
-                    Settings.errorMessage = Boo.Lang.Runtime.RuntimeServices.op_Addition("You need to have the following item to continue:\n\n", ItemStat.getName(requiredItem));
+                    Settings.errorMessage = "You need to have the following item to continue:\n\n" + ItemStat.getName(requiredItem);
                     Settings.displayError = true;
                     return;
                 }

@@ -1,17 +1,7 @@
-// Stand-ins for the two runtime libraries that the game's scripts, converted from UnityScript, call
-// (Boo.Lang.Runtime.RuntimeServices and UnityScript.Lang.Array), and for the Standard Assets' Water script.
-using System;
+// Stand-ins for the runtime library that the game's scripts, converted from UnityScript, call
+// (UnityScript.Lang.Array), and for the Standard Assets' Water script.
 using System.Collections;
 using UnityEngine;
-
-namespace Boo.Lang.Runtime
-{
-    public static class RuntimeServices
-    {
-        public static string op_Addition(string lhs, object rhs) => lhs + rhs;
-        public static bool EqualityOperator(object lhs, object rhs) => Equals(lhs, rhs);
-    }
-}
 
 namespace UnityScript.Lang
 {
