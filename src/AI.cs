@@ -118,7 +118,7 @@ public class AI : MonoBehaviour
 	public virtual void FindCreatures() {
 		creatures.Clear();
 		enemies.Clear();
-		creatures = new  System.Collections.Generic.List<GameObject>((GameObject[])GameObject.FindGameObjectsWithTag("Creature"));
+		creatures = new  System.Collections.Generic.List<GameObject>(GameObject.FindGameObjectsWithTag("Creature"));
 		foreach(GameObject c in creatures) {
 			Clan cl = c.GetComponent("Clan") as Clan;
 			if (cl.clan!=my_clan) { 

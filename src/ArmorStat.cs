@@ -40,6 +40,6 @@ public class ArmorStat : UnityEngine.MonoBehaviour  {
 	/// Throws KeyNotFoundException for an unknown or differently cased name; never returns null.
 	/// </summary>
 	public static int[] getArmor (string armor) {
-		return armors[armor] as int[];
+		return armors[armor];
 	}
 }

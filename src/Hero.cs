@@ -105,7 +105,7 @@ public class Hero : MonoBehaviour
 		GUI_hint_script = (GUI_Hint)GUI_hint.GetComponent("GUI_Hint");
 		GUI_stat_script = (GUI_Stat)GUI_hint.GetComponent("GUI_Stat");
 		body = (Ragdoll2)gameObject.GetComponent("Ragdoll2");
-		bal = (Transform)Instantiate((UnityEngine.Object)Balloon, transform.TransformPoint(Vector3.up * 1.5f), transform.rotation);
+		bal = (Transform)Instantiate(Balloon, transform.TransformPoint(Vector3.up * 1.5f), transform.rotation);
 		say = (GUI_Balloon)bal.GetComponent(typeof(GUI_Balloon));
 		say.style.normal.textColor = say.c1;
 		equipScript = (Equip)gameObject.GetComponent("Equip");
@@ -114,7 +114,7 @@ public class Hero : MonoBehaviour
 		if (PlayerPrefs.HasKey("HP"))
 			HP = PlayerPrefs.GetInt("HP");
 		PlayerPrefs.SetString("Location", Application.loadedLevelName);
-		attack_distance = (float)WeaponStat.getWeapon(equipScript.currentWeapon)[0] / 10f;
+		attack_distance = WeaponStat.getWeapon(equipScript.currentWeapon)[0] / 10f;
 		attack_AP = WeaponStat.getWeapon(equipScript.currentWeapon)[1];
 		attackClip = WeaponStat.getWeaponClip(equipScript.currentWeapon)[1];
 		animation[attackClip + "0"].speed = 0.35f;
@@ -133,7 +133,7 @@ public class Hero : MonoBehaviour
 		attack_AP = WeaponStat.getWeapon(equipScript.currentWeapon)[1];
 		attackClip = WeaponStat.getWeaponClip(equipScript.currentWeapon)[1];
 		animation[attackClip + "0"].speed = 0.35f;
-		attack_distance = (float)WeaponStat.getWeapon(equipScript.currentWeapon)[0] / 10f;
+		attack_distance = WeaponStat.getWeapon(equipScript.currentWeapon)[0] / 10f;
 		if (battleScript.battle)
 			equipScript.WeaponOn();
 		equipScript.WeaponPreview();
@@ -152,14 +152,14 @@ public class Hero : MonoBehaviour
 		{
 			// Reload AP is charged only in battle and only after equipScript.reloadWeapon returns
 			// true.
-			passed += (float)WeaponStat.getWeapon(equipScript.currentWeapon)[5] * Combat.APstep;
+			passed += WeaponStat.getWeapon(equipScript.currentWeapon)[5] * Combat.APstep;
 		}
 	}
 
 	public virtual void SetStat()
 	{
 		AP = (int)Combat.getAP(gameObject);
-		HP = (int)Combat.getHP(gameObject);
+		HP = Combat.getHP(gameObject);
 	}
 
 	public virtual void Say(string txt, float delay)
@@ -233,7 +233,7 @@ public class Hero : MonoBehaviour
 			else
 			{
 				Vector3 moveDestiny = GetDestiny(false);
-				if ((bool)myEnemy)
+				if (myEnemy)
 					moveDestiny = myEnemy.transform.position;
 
 				int distanceAP = 0;
@@ -326,7 +326,7 @@ public class Hero : MonoBehaviour
 					{
 						if (!fiddle)
 						{
-							if ((bool)spoils && agent.hasPath)
+							if (spoils && agent.hasPath)
 							{
 								if (Vector3.Distance(spoils.transform.position, transform.position)
 									<= Settings.stealDistance*Mathf.Min(spoils.transform.localScale.z, spoils.transform.localScale.x))
@@ -344,7 +344,7 @@ public class Hero : MonoBehaviour
 							}
 						}
 						
-						if ((bool)myEnemy && agent.hasPath)
+						if (myEnemy && agent.hasPath)
 						{
 							// In range with enough AP, the attack starts on a later frame through
 							// the attacking branch; with too few AP the hero only stops.
@@ -363,7 +363,7 @@ public class Hero : MonoBehaviour
 									if (Combat.evade(gameObject, myEnemy))
 									{
 										AI script = (AI)myEnemy.GetComponent("AI");
-										if ((bool)script)
+										if (script)
 											script.evade = true;
 									}
 								}
@@ -413,7 +413,7 @@ public class Hero : MonoBehaviour
 		// A trap is picked up as an item. The trap object is destroyed only when no error is
 		// shown, which looks to be when the add worked.
 		Trap trapScript = (Trap)spoils0.GetComponent("Trap");
-		if ((bool)trapScript)
+		if (trapScript)
 		{
 			GUI_stat_script.addItem(spoils0.name, 1);
 			if (!Settings.displayError)
@@ -441,7 +441,7 @@ public class Hero : MonoBehaviour
 		passed += attack_AP * Combat.APstep;
 
 		AI script = null;
-		if ((bool)enemy)
+		if (enemy)
 			script = (AI)enemy.GetComponent("AI");
 
 		bool miss = false;
@@ -648,7 +648,7 @@ public class Hero : MonoBehaviour
 	public virtual void EndTurn()
 	{
 		// The agent is destroyed on death, so EndTurn does nothing for a dead hero.
-		if (!(bool)agent) return;
+		if (!agent) return;
 
 		Stop();
 		battleScript.my_turn = false;
@@ -826,7 +826,7 @@ public class Hero : MonoBehaviour
 
 		if (!fiddle)
 		{
-			if ((bool)spoils && agent.hasPath)
+			if (spoils && agent.hasPath)
 			{
 				if (Vector3.Distance(spoils.transform.position, transform.position)
 						<= Settings.stealDistance * Mathf.Min(spoils.transform.localScale.z, spoils.transform.localScale.x))

@@ -156,13 +156,13 @@ public class ItemStat : UnityEngine.MonoBehaviour  {
 	/// separate).
 	/// </summary>
 	public static int[] getItem (string item) {
-		return items[item] as int[];
+		return items[item];
 	}
 	
 	/// <summary>
 	/// Same lookup rule as getItem; callers get an exception, not null, for a missing name.
 	/// </summary>
 	public static string getName (string item) {
-		return itemsName[item] as string;
+		return itemsName[item];
 	}
 }

@@ -20,7 +20,7 @@ public class Ragdoll2 : MonoBehaviour
     {
         brain_obj = Resources.Load("Brain3D") as GameObject;
         // Collected once in Start; Off, On, Blood and Clean all walk this same array.
-        c = GetComponentsInChildren(typeof(Rigidbody)) as Component[];
+        c = GetComponentsInChildren(typeof(Rigidbody));
         Off();
     }
     /// <summary>

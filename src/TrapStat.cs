@@ -19,6 +19,6 @@ public class TrapStat : UnityEngine.MonoBehaviour  {
 	/// Throws KeyNotFoundException for names not listed in Awake.
 	/// </summary>
 	public static int[] getTrap (string trap) {
-		return traps[trap] as int[];
+		return traps[trap];
 	}
 }

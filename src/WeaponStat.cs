@@ -91,13 +91,13 @@ public class WeaponStat : UnityEngine.MonoBehaviour  {
 	/// Throws for any key without a stat row, including mine keys that getWeaponClip accepts.
 	/// </summary>
 	public static int[] getWeapon (string weapon) {
-		return weapons[weapon] as int[];
+		return weapons[weapon];
 	}
 	
 	/// <summary>
 	/// Returns the shared array itself, so changes by a caller alter it for all later lookups.
 	/// </summary>
 	public static string[] getWeaponClip (string weapon) {
-		return weaponClips[weapon] as string[];
+		return weaponClips[weapon];
 	}
 }

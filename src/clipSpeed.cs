@@ -3,6 +3,6 @@ public class clipSpeed : UnityEngine.MonoBehaviour  {
 	public float speed;
 	
 	public virtual void Start () {
-		(gameObject.animation [gameObject.animation.clip.name] as UnityEngine.AnimationState).speed = speed;
+		gameObject.animation [gameObject.animation.clip.name].speed = speed;
 	}
 }

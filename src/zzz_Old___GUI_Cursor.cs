@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 [Serializable]
 public class zzz_Old___GUI_Cursor : MonoBehaviour
@@ -16,9 +15,9 @@ public class zzz_Old___GUI_Cursor : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		((Component) this).animation[((Object) a_Idle).name].speed = a_IdleSpeed;
-		((Component) this).animation.CrossFade(((Object) a_Idle).name);
-		((Component) this).animation.Play(((Object) a_Idle).name);
+		animation[a_Idle.name].speed = a_IdleSpeed;
+		animation.CrossFade(a_Idle.name);
+		animation.Play(a_Idle.name);
 	}
 
 	public virtual void Update()
