@@ -458,7 +458,7 @@ public class AI : MonoBehaviour
 		//3. consume AP and END TURN
 		passed+=attack_AP*Combat.APstep;
 		//4. check miss
-		bool miss = default(bool);
+		bool miss = false;
 		// Only this branch uses ammo and rolls for a miss. For other weapons miss stays false, so
 		// their hits always land.
 		if (ItemStat.getItem(equipScript.currentWeapon)[0]>22){ //only ranged attack

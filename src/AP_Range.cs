@@ -292,8 +292,6 @@ public class Combat : MonoBehaviour {
 	[NonSerialized]
 	static public float distantAttack = 20;
 	
-	public Combat(){}
-	
 	static public float getAP (GameObject user){
 		Clan uS = user.GetComponent("Clan") as Clan;
 		// AG 7 gives 12 + Floor(3) = 15 AP, since AG/2 is integer division.

@@ -16,11 +16,8 @@ public class BodyRotate : MonoBehaviour
     public virtual void Update()
     {
         index += Time.deltaTime;
-        float o = amplitude * Mathf.Sin(index * speed);
-        float a = origin + o;
-        Vector3 temp = transform.localEulerAngles;
-        temp.y = a;
-        transform.localEulerAngles = temp;
+        Vector3 angles = transform.localEulerAngles;
+        angles.y = origin + amplitude * Mathf.Sin(index * speed);
+        transform.localEulerAngles = angles;
     }
-    public virtual void Main() { }
 }

@@ -221,7 +221,7 @@ public virtual void  Uncharge (){
 			string[] items=s.Split(","[0]);
 			if(items[0]==ammo){
 				inInv=true;
-				var num3=int.Parse(items[1])+holder;;
+				var num3=int.Parse(items[1])+holder;
 				
 				invi[i]=items[0]+","+num3;
 			}
@@ -358,7 +358,7 @@ public virtual  void  Explosion ()
 {
   // Resistance explosion prefab
 	  		var explosionObject=Resources.Load("Weapons/explosion") as GameObject;
-	  var bang = Instantiate (explosionObject, transform.position, transform.rotation);
+	  Instantiate (explosionObject, transform.position, transform.rotation);
 }
 public virtual  void  Smoke ()
 {
@@ -400,14 +400,13 @@ public virtual  void  BloodSplat ()
 	  		var bloodSplatObject=Resources.Load("BloodSplat") as GameObject;
 		  // Blood and brain effects spawn at the helmet mount, so mountHelmet must be assigned
 		  // even without a helmet.
-		  var bloodSplat = Instantiate (bloodSplatObject, mountHelmet.transform.position, mountHelmet.transform.rotation);
+		  Instantiate (bloodSplatObject, mountHelmet.transform.position, mountHelmet.transform.rotation);
 }
 
 public virtual  void  BrainSplat ()
 {
   // brain on Corpse
   var brainObject=Resources.Load("Brain") as GameObject;
-  var brain = Instantiate (brainObject, mountHelmet.transform.position, mountHelmet.transform.rotation);
+  Instantiate (brainObject, mountHelmet.transform.position, mountHelmet.transform.rotation);
 }
-public virtual void Main (){}
 }

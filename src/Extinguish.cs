@@ -16,10 +16,9 @@ public class Extinguish : UnityEngine.MonoBehaviour  {
 		particleEmitter.maxSize = 0.15f;
 		particleEmitter.minEmission = 800;
 		particleEmitter.maxEmission = 1600;
-		float num = 7;
 		// Vector3 is a struct, so the copy must be written back or the new z is lost.
 		UnityEngine.Vector3 localVelocity = particleEmitter.localVelocity;
-		localVelocity.z = num;
+		localVelocity.z = 7;
 		particleEmitter.localVelocity = localVelocity;
 		yield return new UnityEngine.WaitForSeconds(0.75f);
 		Down();
@@ -35,9 +34,8 @@ public class Extinguish : UnityEngine.MonoBehaviour  {
 		particleEmitter.maxSize = 0.005f;
 		particleEmitter.minEmission = 1;
 		particleEmitter.maxEmission = 1;
-		float num = 0.1f;
 		UnityEngine.Vector3 localVelocity = particleEmitter.localVelocity;
-		localVelocity.z = num;
+		localVelocity.z = 0.1f;
 		particleEmitter.localVelocity = localVelocity;
 	}
 }

@@ -38,5 +38,4 @@ public virtual IEnumerator  Word ( string  t ,  float  delay ){
 		displayBaloon = false;
 
 }
-public virtual void  Main (){}
 }

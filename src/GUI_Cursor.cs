@@ -106,7 +106,4 @@ public virtual void  ShowCursor (){
 		GUI.DrawTexture(new Rect(Event.current.mousePosition.x - 9, Event.current.mousePosition.y - 2, cursorSizeX, cursorSizeY), Cursor); // 32x32 size cursor drawing
 	
 }
-
-
-		public virtual void  Main (){}
 }

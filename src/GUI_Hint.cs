@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
 
 
 [System.Serializable]
@@ -51,7 +50,7 @@ public  virtual  void ShowHint (){
 			  
 		  // skin behaviour
 		 
-			if(typeof(GUI) != null && APrestStyle != null){
+			if(APrestStyle != null){
 				// on start screen exception
 			if(posX>0 && posY>0 ){
 		
@@ -76,7 +75,6 @@ public virtual void  ShowPath (){
 		
 	  
 }
-public virtual void  Main (){}
 
 
 }

@@ -500,11 +500,8 @@ public class Hero : MonoBehaviour
 
 	public virtual void MakeWallsOpaque(int from, int to)
 	{
-		GameObject wall;
-
-		foreach (GameObject val in walls)
+		foreach (GameObject wall in walls)
 		{
-			wall = (GameObject)val;
 			if (wall.layer == from)
 				wall.layer = to;
 		}
@@ -603,10 +600,9 @@ public class Hero : MonoBehaviour
 			{
 				// On doors the point is flattened to the door's height so the path goal is on the
 				// door's level.
-				var y = obj.transform.position.y;
-				var z = destiny.point;
-				z.y = y;
-				destiny.point = z;
+				var point = destiny.point;
+				point.y = obj.transform.position.y;
+				destiny.point = point;
 			}
 
 			// Clicks within min_distance count as no move and return the current position.
@@ -686,7 +682,7 @@ public class Hero : MonoBehaviour
 
 	public virtual float PathDistance(Vector3[] corners)
 	{
-		var sum = default(float);
+		float sum = 0;
 		var p = transform.position;
 
 		// The sum starts at the hero's position, so the first leg runs from the hero to the first
@@ -874,9 +870,5 @@ public class Hero : MonoBehaviour
 		if (other.transform.gameObject.tag == "Door")
 			if (run)
 				Walk();
-	}
-
-	public virtual void Main()
-	{
 	}
 }

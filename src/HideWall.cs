@@ -13,7 +13,6 @@ public class HideWall : MonoBehaviour
     private Shader shader_alpha;
     private Shader shader_solid;
     private float fadeAlpha;
-    public HideWall() { }
     public virtual void Start()
     {
         matlib = new Hashtable();
@@ -83,12 +82,10 @@ public class HideWall : MonoBehaviour
             o.renderer.material.color = c;
             yield return new WaitForSeconds(0.01f);
         }
-        float fa = fadeAlpha;
         Color c2 = o.renderer.material.color;
-        c2.a = fa;
+        c2.a = fadeAlpha;
         o.renderer.material.color = c2;
         // Faded walls no longer block raycasts, such as mouse picking behind them.
         o.layer = LayerMask.NameToLayer("Ignore Raycast");
     }
-    public virtual void Main() { }
 }

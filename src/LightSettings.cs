@@ -42,14 +42,14 @@ public class LightSettings : MonoBehaviour
 		
 		if (PlayerPrefs.HasKey("Grass"))
 		{
-			Settings.grass = (PlayerPrefs.GetInt("Grass") > 0) ? true : false;
+			Settings.grass = PlayerPrefs.GetInt("Grass") > 0;
 			// The stored grass value scales the draw distance: 1 gives 75, 2 gives 150, and 0
 			// hides the detail objects.
 			Terrain.activeTerrain.detailObjectDistance = 75.0f*PlayerPrefs.GetInt("Grass");
 		}
 		
 		if (PlayerPrefs.HasKey("Water"))
-			Settings.realisticWater = (PlayerPrefs.GetInt("Water") > 0) ? true : false;
+			Settings.realisticWater = PlayerPrefs.GetInt("Water") > 0;
 		
 		if (PlayerPrefs.HasKey("Blood"))
 			Settings.bloodLevel = PlayerPrefs.GetFloat("Blood");

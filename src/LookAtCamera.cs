@@ -3,10 +3,8 @@ using UnityEngine;
 [System.Serializable]
 public class LookAtCamera : MonoBehaviour
 {
-    public LookAtCamera() { }
     /// <summary>
     /// Turns the object to face the main camera every frame.
     /// </summary>
     public virtual void Update() { transform.LookAt(Camera.main.transform.position); }
-    public virtual void Main() { }
 }

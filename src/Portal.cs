@@ -27,5 +27,4 @@ public class Portal : MonoBehaviour
         }
     }
     public virtual void OnTriggerExit(Collider hit) { }
-    public virtual void Main() { }
 }

@@ -15,7 +15,6 @@ public class Ragdoll2 : MonoBehaviour
     public GameObject brain_obj;
     public GameObject brain;
     public bool burnt;
-    public Ragdoll2() { }
     public virtual void Start()
     {
         brain_obj = Resources.Load("Brain3D") as GameObject;
@@ -54,7 +53,7 @@ public class Ragdoll2 : MonoBehaviour
                         n.enabled = false;
                     }
                 }
-                if (!(Mathf.Abs(ua.gameObject.transform.position.y) <= 10))
+                if (Mathf.Abs(ua.gameObject.transform.position.y) > 10)
                 {
                     Destroy(ua.gameObject);
                 }
@@ -212,5 +211,4 @@ public class Ragdoll2 : MonoBehaviour
         Clean();
     }
     public virtual void BrainBlood() { }
-    public virtual void Main() { }
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class Saver : MonoBehaviour
 {
-    public Saver() { }
     public virtual void Start() { }
     public virtual void Update() { }
     /// <summary>
@@ -39,5 +38,4 @@ public class Saver : MonoBehaviour
         PlayerPrefs.SetString("currentArmorL", equipScript.currentArmorL);
         PlayerPrefs.SetString("currentHelmet", equipScript.currentHelmet);
     }
-    public virtual void Main() { }
 }

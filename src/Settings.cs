@@ -73,6 +73,4 @@ public class Settings : MonoBehaviour
     public static string itemHint;
     [System.NonSerialized]
     public static string toLoad;
-    public Settings() { }
-    public virtual void Main() { }
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class Story : MonoBehaviour
 {
-    public Story() { }
     [System.NonSerialized]
     public static System.Collections.Generic.Dictionary<int, string[]> loc = new System.Collections.Generic.Dictionary<int, string[]>();
     public virtual void Awake()
@@ -18,5 +17,4 @@ public class Story : MonoBehaviour
         loc[6] = new string[] { "The City", "Dead City" };
     }
     public static string[] getLoc(int locnum) { return loc[locnum]; }
-    public virtual void Main() { }
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class Transition : MonoBehaviour
 {
-    public Transition() { }
     public virtual void Start() { }
     /// <summary>
     /// Blocks the pass and shows an error if requiredItem is set but not held; otherwise saves,
@@ -60,5 +59,4 @@ public class Transition : MonoBehaviour
         PlayerPrefs.DeleteKey("HP");
     }
     public virtual void Update() { }
-    public virtual void Main() { }
 }

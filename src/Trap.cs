@@ -10,7 +10,6 @@ public class Trap : MonoBehaviour
     private GameObject battleObj;
     private Battle battleScript;
     private bool activated;
-    public Trap() { }
     public virtual void Start()
     {
         battleObj = GameObject.Find("BATTLE");
@@ -48,7 +47,7 @@ public class Trap : MonoBehaviour
     {
         lookDelay++;
         // Checks only every lookTrapDelay frames and refreshes the creature list each time.
-        if (!(lookDelay >= Settings.lookTrapDelay))
+        if (lookDelay < Settings.lookTrapDelay)
         {
             return;
         }
@@ -57,7 +56,7 @@ public class Trap : MonoBehaviour
         foreach (GameObject g in enemies)
         {
             // Trigger range is the trap's first stat divided by 10, e.g. 25 gives 2.5 units.
-            if (!(Vector3.Distance(transform.position, g.transform.position) >= TrapStat.getTrap(gameObject.name)[0] / 10.0f))
+            if (Vector3.Distance(transform.position, g.transform.position) < TrapStat.getTrap(gameObject.name)[0] / 10.0f)
             {
                 string clip = WeaponStat.getWeaponClip(gameObject.name)[2];
                 battleScript.Sound(clip, 1);
@@ -67,7 +66,7 @@ public class Trap : MonoBehaviour
                     // in it including the hero.
                     foreach (GameObject hit in creatures)
                     {
-                        if (!(Vector3.Distance(transform.position, hit.transform.position) >= TrapStat.getTrap(gameObject.name)[1]))
+                        if (Vector3.Distance(transform.position, hit.transform.position) < TrapStat.getTrap(gameObject.name)[1])
                         {
                             if (hit.name == "Hero")
                             {
@@ -110,5 +109,4 @@ public class Trap : MonoBehaviour
             }
         }
     }
-    public virtual void Main() { }
 }

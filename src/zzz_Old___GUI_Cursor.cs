@@ -23,8 +23,4 @@ public class zzz_Old___GUI_Cursor : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-
-	public virtual void Main()
-	{
-	}
 }
