@@ -116,8 +116,8 @@ public class Battle : MonoBehaviour {
 	}
 	
 	public virtual void Sound (string file, float volume){
-		AudioClip tAc = Resources.Load("Weapons/" + file) as AudioClip;
-		audio.PlayOneShot(tAc, volume);
+		AudioClip clip = Resources.Load("Weapons/" + file) as AudioClip;
+		audio.PlayOneShot(clip, volume);
 	}
 	
 	public virtual void SoundUnique (AudioClip file, float volume){

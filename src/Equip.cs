@@ -142,7 +142,7 @@ public virtual void InvOn (){
 public virtual bool ammoInHolder (){
 	// check if holder is not empty
 	var result=false;
-	// Item types below 23 count as melee and always pass. Line 169 uses the same boundary, so keep
+	// Item types below 23 count as melee and always pass. reloadWeapon uses the same boundary, so keep
 	// the two in step.
 	if(ItemStat.getItem(currentWeapon)[0]<23)result=true; // stick or knife
 	else if(holder > 0) result=true;	// gun or rifle
@@ -221,9 +221,9 @@ public virtual void  Uncharge (){
 			string[] items=s.Split(","[0]);
 			if(items[0]==ammo){
 				inInv=true;
-				var num3=int.Parse(items[1])+holder;
+				var rounds=int.Parse(items[1])+holder;
 				
-				invi[i]=items[0]+","+num3;
+				invi[i]=items[0]+","+rounds;
 			}
 		}
 		if( !inInv && holder>0){

@@ -82,13 +82,13 @@ public virtual void  ShowCursor (){
 	
 			
 		Cursor=cNormal;
-		RaycastHit vfx;
+		RaycastHit hit;
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			if ( Physics.Raycast(ray, out vfx)){
+			if ( Physics.Raycast(ray, out hit)){
 					Cursor=cNormal;
-				var itemTag=vfx.collider.transform.tag;
+				var itemTag=hit.collider.transform.tag;
 				if (itemTag=="Creature"){
-					var enemyClan=vfx.collider.GetComponent("Clan") as Clan;
+					var enemyClan=hit.collider.GetComponent("Clan") as Clan;
 						// Without a Clan the normal cursor is drawn.
 						if(enemyClan) // no Clan script at Creature ( can be dead monster - script destroyed)
 						// Any nonzero clan shows the battle cursor.

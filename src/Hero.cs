@@ -487,11 +487,11 @@ public class Hero : MonoBehaviour
 		// calls must stay paired, or walls stay on the wrong layer.
 		MakeWallsOpaque(2, 5);
 		Vector3 hero = gameObject.transform.TransformPoint(Vector3.up * 1);
-		Vector3 vspala = enemy.transform.TransformPoint(Vector3.up * 1);
+		Vector3 enemyPoint = enemy.transform.TransformPoint(Vector3.up * 1);
 		RaycastHit hit = default(RaycastHit);
 		// The line runs between points 1 unit above each pivot; any hit on the allButCreatures
 		// mask means the target is hidden.
-		if (!Physics.Linecast(vspala, hero, out hit, allButCreatures))
+		if (!Physics.Linecast(enemyPoint, hero, out hit, allButCreatures))
 			r = true;
 		MakeWallsOpaque(5, 2);
 
@@ -721,7 +721,7 @@ public class Hero : MonoBehaviour
 				animation.CrossFade("_hit", 0);
 			if (hit > 1)
 				Say("-" + hit, 2);
-			int tmp = HP;
+			int hpBefore = HP;
 			HP -= hit;
 			string weapClip = WeaponStat.getWeaponClip(currentWeapon)[2];
 			if (weapClip != "saw" && weapClip != "explosio" && weapClip != "trap" && weapClip != "fart" && weapClip != "flame")
@@ -743,7 +743,7 @@ public class Hero : MonoBehaviour
 			{
 				// Brain splat only when the hit is more than four times the HP left before it and
 				// more than 20, on high blood settings.
-				if (weapClip != "flame" && hit > (tmp * 4) && hit > 20 && Settings.bloodLevel > 0.5f)
+				if (weapClip != "flame" && hit > (hpBefore * 4) && hit > 20 && Settings.bloodLevel > 0.5f)
 				{
 					equipScript.BrainSplat();
 					meat.renderer.material = burstMat;

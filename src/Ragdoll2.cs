@@ -28,34 +28,34 @@ public class Ragdoll2 : MonoBehaviour
     /// </summary>
     public virtual void Off()
     {
-        foreach (Component ua in c)
+        foreach (Component limb in c)
         {
             // Entries may already be destroyed, so each is tested first.
-            if (ua)
+            if (limb)
             {
-                if (ua.gameObject.name != "wall_detector")
+                if (limb.gameObject.name != "wall_detector")
                 {
-                    ua.rigidbody.isKinematic = true;
-                    ua.rigidbody.detectCollisions = false;
-                    CapsuleCollider a = ua.gameObject.GetComponent("CapsuleCollider") as CapsuleCollider;
-                    if (a)
+                    limb.rigidbody.isKinematic = true;
+                    limb.rigidbody.detectCollisions = false;
+                    CapsuleCollider capsule = limb.gameObject.GetComponent("CapsuleCollider") as CapsuleCollider;
+                    if (capsule)
                     {
-                        a.enabled = false;
+                        capsule.enabled = false;
                     }
-                    SphereCollider i = ua.gameObject.GetComponent("SphereCollider") as SphereCollider;
-                    if (i)
+                    SphereCollider sphere = limb.gameObject.GetComponent("SphereCollider") as SphereCollider;
+                    if (sphere)
                     {
-                        i.enabled = false;
+                        sphere.enabled = false;
                     }
-                    BoxCollider n = ua.gameObject.GetComponent("BoxCollider") as BoxCollider;
-                    if (n)
+                    BoxCollider box = limb.gameObject.GetComponent("BoxCollider") as BoxCollider;
+                    if (box)
                     {
-                        n.enabled = false;
+                        box.enabled = false;
                     }
                 }
-                if (Mathf.Abs(ua.gameObject.transform.position.y) > 10)
+                if (Mathf.Abs(limb.gameObject.transform.position.y) > 10)
                 {
-                    Destroy(ua.gameObject);
+                    Destroy(limb.gameObject);
                 }
             }
         }
@@ -66,20 +66,20 @@ public class Ragdoll2 : MonoBehaviour
     /// </summary>
     public virtual void Clean()
     {
-        foreach (Component ua in c)
+        foreach (Component limb in c)
         {
             // Destroyed limbs are skipped; the remaining ones are still stripped.
-            if (!ua)
+            if (!limb)
             {
                 continue;
             }
-            Destroy(ua.gameObject.GetComponent("CharacterJoint"));
-            Destroy(ua.gameObject.GetComponent("Rigidbody"));
-            Destroy(ua.gameObject.GetComponent("CapsuleCollider"));
-            Destroy(ua.gameObject.GetComponent("SphereCollider"));
-            if (ua.gameObject.name != "wall_detector")
+            Destroy(limb.gameObject.GetComponent("CharacterJoint"));
+            Destroy(limb.gameObject.GetComponent("Rigidbody"));
+            Destroy(limb.gameObject.GetComponent("CapsuleCollider"));
+            Destroy(limb.gameObject.GetComponent("SphereCollider"));
+            if (limb.gameObject.name != "wall_detector")
             {
-                Destroy(ua.gameObject.GetComponent("BoxCollider"));
+                Destroy(limb.gameObject.GetComponent("BoxCollider"));
             }
         }
     }
@@ -105,32 +105,32 @@ public class Ragdoll2 : MonoBehaviour
                 Destroy(g, 75);
             }
         }
-        foreach (Component ua in c)
+        foreach (Component limb in c)
         {
-            if (!ua) continue;
-            if (ua.gameObject.name != "wall_detector")
+            if (!limb) continue;
+            if (limb.gameObject.name != "wall_detector")
             {
-                ua.rigidbody.isKinematic = false;
-                ua.rigidbody.detectCollisions = true;
-                CapsuleCollider a = ua.gameObject.GetComponent("CapsuleCollider") as CapsuleCollider;
-                if (a)
+                limb.rigidbody.isKinematic = false;
+                limb.rigidbody.detectCollisions = true;
+                CapsuleCollider capsule = limb.gameObject.GetComponent("CapsuleCollider") as CapsuleCollider;
+                if (capsule)
                 {
-                    a.enabled = true;
+                    capsule.enabled = true;
                 }
-                SphereCollider i = ua.gameObject.GetComponent("SphereCollider") as SphereCollider;
-                if (i)
+                SphereCollider sphere = limb.gameObject.GetComponent("SphereCollider") as SphereCollider;
+                if (sphere)
                 {
-                    i.enabled = true;
+                    sphere.enabled = true;
                 }
-                BoxCollider n = ua.gameObject.GetComponent("BoxCollider") as BoxCollider;
-                if (n)
+                BoxCollider box = limb.gameObject.GetComponent("BoxCollider") as BoxCollider;
+                if (box)
                 {
-                    n.enabled = true;
+                    box.enabled = true;
                 }
             }
             // Only the head and this spine bone receive force; the head gets 300-700 times the
             // direction, the spine 60-100.
-            if (ua.gameObject.name == "Bip01 Head" || ua.gameObject.name == "Bip002 Spine3")
+            if (limb.gameObject.name == "Bip01 Head" || limb.gameObject.name == "Bip002 Spine3")
             {
                 Vector3 dir = gameObject.transform.position - attacker.transform.position;
                 Vector3 pos = attacker.transform.position;
@@ -142,26 +142,26 @@ public class Ragdoll2 : MonoBehaviour
                     pos = new Vector3(transform.position.x, transform.position.y - 5, transform.position.z);
                     force = 0.1f;
                 }
-                if (ua.gameObject.name == "Bip01 Head")
+                if (limb.gameObject.name == "Bip01 Head")
                 {
-                    ua.gameObject.rigidbody.AddForceAtPosition((dir.normalized * force) * UnityEngine.Random.Range(300, 700), pos);
+                    limb.gameObject.rigidbody.AddForceAtPosition((dir.normalized * force) * UnityEngine.Random.Range(300, 700), pos);
                 }
                 else //Bip002 Spine3
                 {
-                    ua.gameObject.rigidbody.AddForceAtPosition((dir.normalized * force) * UnityEngine.Random.Range(60, 100), pos);
+                    limb.gameObject.rigidbody.AddForceAtPosition((dir.normalized * force) * UnityEngine.Random.Range(60, 100), pos);
                 }
                 if (brainMode)
                 {
-                    brain = (GameObject)Instantiate(brain_obj, ua.gameObject.transform.position, ua.gameObject.transform.rotation);
+                    brain = (GameObject)Instantiate(brain_obj, limb.gameObject.transform.position, limb.gameObject.transform.rotation);
                     brain.rigidbody.AddForceAtPosition((dir.normalized * force) * UnityEngine.Random.Range(2000, 2400), pos);
                     Destroy(brain, 15);
-                    foreach (Transform obj in ua.gameObject.transform)
+                    foreach (Transform child in limb.gameObject.transform)
                     {
                         // Tests the parent name, not the child, so only children of the head are
                         // removed.
-                        if (ua.gameObject.name != "Bip002 Spine3")
+                        if (limb.gameObject.name != "Bip002 Spine3")
                         {
-                            Destroy(obj.gameObject);
+                            Destroy(child.gameObject);
                         }
                     }
                 }
@@ -186,14 +186,14 @@ public class Ragdoll2 : MonoBehaviour
     {
         if (!burnt)
         {
-            foreach (Component ua in c)
+            foreach (Component limb in c)
             {
-                if (ua)
+                if (limb)
                 {
-                    if (ua.gameObject.name == "Bip01 Spine2" || ua.gameObject.name == "Bip002 Spine3")
+                    if (limb.gameObject.name == "Bip01 Spine2" || limb.gameObject.name == "Bip002 Spine3")
                     {
                         GameObject blood_obj = Resources.Load("BloodProjector") as GameObject;
-                        GameObject blood = (GameObject)Instantiate(blood_obj, new Vector3(ua.transform.position.x, transform.position.y + 0.2f, ua.transform.position.z), transform.rotation);
+                        GameObject blood = (GameObject)Instantiate(blood_obj, new Vector3(limb.transform.position.x, transform.position.y + 0.2f, limb.transform.position.z), transform.rotation);
                         // Turned to point the projector down, with a random spin so decals vary.
                         blood.transform.Rotate(Vector3.left, -90);
                         blood.transform.Rotate(Vector3.forward, UnityEngine.Random.Range(0, 360));

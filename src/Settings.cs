@@ -27,7 +27,7 @@ public class Settings : MonoBehaviour
     [System.NonSerialized]
     public static int steal_AP = 11;
     /// <summary>
-    /// Has no comment like its neighbours; Trap uses lookTrapDelay instead.
+    /// Frames between an AI's looks for enemies nearby.
     /// </summary>
     [System.NonSerialized]
     public static float lookDelay = 75.0f;
@@ -41,6 +41,9 @@ public class Settings : MonoBehaviour
     /// </summary>
     [System.NonSerialized]
     public static float combatSpeed = 1.0f;
+    /// <summary>
+    /// The display flags below are global and shared by every scene, since they are static.
+    /// </summary>
     [System.NonSerialized]
     public static bool displayGUI = true;
     [System.NonSerialized]
@@ -59,9 +62,6 @@ public class Settings : MonoBehaviour
     public static bool displayInv;
     [System.NonSerialized]
     public static string errorMessage = string.Empty;
-    /// <summary>
-    /// The display flags below are global and shared by every scene, since they are static.
-    /// </summary>
     [System.NonSerialized]
     public static int MiniMapSize = 50;
     /// <summary>
