@@ -549,7 +549,7 @@ public class AI : MonoBehaviour
 			// random point within perception of the alarm, not to the exact spot.
 			if (Vector3.Distance(transform.position, battleScript.alarmPos) < perception * 3) { //distance to alarm position has to be less than perception radius
 				Vector2 alarm_pos = Random.insideUnitCircle * perception; //bad hearing or very close to find
-				Vector3 myloc; myloc = new Vector3();
+				Vector3 myloc = new Vector3();
 				myloc.x = battleScript.alarmPos.x+alarm_pos.x; myloc.z=battleScript.alarmPos.z+alarm_pos.y; myloc.y = 0;
 				Walk();
 				agent.SetDestination(myloc);
@@ -600,7 +600,7 @@ public class AI : MonoBehaviour
 					distanceToHero = Vector3.Distance(hObj.transform.position, gameObject.transform.position);
 				}
 				Vector2 newPosition = Random.insideUnitCircle * areal;
-				Vector3 nextTarget; nextTarget = new Vector3();
+				Vector3 nextTarget = new Vector3();
 				nextTarget.x = craddle.x + newPosition.x; nextTarget.z = craddle.z + newPosition.y;nextTarget.y=transform.position.y;
 				Stop();
 				yield return new WaitForSeconds(Random.Range(min_stay_time, max_stay_time));

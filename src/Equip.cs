@@ -77,7 +77,7 @@ public virtual int getWeight (){
 	int weight=0;
 	for (int i=0;i<invi.length;i++) {
 	 	string s=""+invi[i];
- 		string[] items=s.Split(","[0]);
+ 		string[] items=s.Split(',');
  		int num=1;
  		if(items.Length>1) num=int.Parse(items[1]);
  		weight=weight+num*ItemStat.getItem(items[0])[1];
@@ -100,7 +100,7 @@ public virtual void InvPrepare (){
 		string invLine=PlayerPrefs.GetString("Inventory");
 
 		// "ball,75*pPistol,1" splits into two entries, "ball,75" and "pPistol,1".
-		string[] invB=invLine.Split(new char[] {"*"[0]}, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] invB=invLine.Split(new char[] {'*'}, System.StringSplitOptions.RemoveEmptyEntries);
 		for (int i=0;i<invB.Length;i++) invi[i]=invB[i]; 
 		
 		// Each slot is overwritten only when its key exists, so inspector values remain otherwise.
@@ -167,7 +167,7 @@ public virtual  bool reloadWeapon (){
 			
 			for (int i=0;i<invi.length;i++) {
 				string s=invi[i] as string;
-				string[] items=s.Split(","[0]);
+				string[] items=s.Split(',');
 				if(items[0]==ammo){
 					
 					// Rounds still in the holder are added to the stack. With a stack of 75,
@@ -218,7 +218,7 @@ public virtual void  Uncharge (){
 	var ammo=WeaponStat.getWeaponClip(currentWeapon)[3]; // getting the clip type
 		for (int i=0;i<invi.length;i++) {
 			string s=(invi[i] as string);
-			string[] items=s.Split(","[0]);
+			string[] items=s.Split(',');
 			if(items[0]==ammo){
 				inInv=true;
 				var rounds=int.Parse(items[1])+holder;
@@ -245,7 +245,7 @@ public virtual bool  addItem ( string  item ,  int  num ){
 			var inInv=false;
 			for (int i=0;i<invi.length;i++) {
 				string s=(invi[i] as string);
-				string[] items=s.Split(","[0]);
+				string[] items=s.Split(',');
 				if(item==items[0]){
 					inInv=true;
 					invi[i]=item+","+(int.Parse(items[1])+num);

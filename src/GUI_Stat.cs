@@ -259,7 +259,7 @@ public class GUI_Stat : MonoBehaviour
 			// stay within length - itemsToShow.
 			for (int i = 0; i < Mathf.Clamp(equipScript.invi.length, 0, itemsToShow); i++) {
 				string str = equipScript.invi[i+startIndex] as string;
-				string[] strarr = str.Split(new char[] {","[0]});
+				string[] strarr = str.Split(new char[] {','});
 				
 				if (strarr[0] == equipScript.currentWeapon || strarr[0] == equipScript.currentHelmet || strarr[0] == equipScript.currentArmor || strarr[0] == equipScript.currentArmorL || strarr[0] == equipScript.currentArmorR)
 					GUI.DrawTexture(new Rect(x-173, y-255+i*85, 266, 86), activeSlot);
@@ -662,7 +662,7 @@ public class GUI_Stat : MonoBehaviour
 			bool hasItem = false;
 			for (int i = 0; i < equipScript.invi.length; i++) {
 				string str = equipScript.invi[i] as string;
-				string[] strarr = str.Split(new char[] {","[0]});
+				string[] strarr = str.Split(new char[] {','});
 				
 				if (item == strarr[0]) {
 					hasItem = true;
@@ -714,7 +714,7 @@ public class GUI_Stat : MonoBehaviour
 					return;
 					
 				string str = invEquip.invi[i+startIndex] as string;
-				string[] arr = str.Split(new char[] {","[0]});
+				string[] arr = str.Split(new char[] {','});
 				Texture2D itemTex = Resources.Load("Weapons/img/" + arr[0]) as Texture2D;
 				
 				GUI.DrawTexture(new Rect(x-114, y-250+i*85, 200, 80), itemTex);
@@ -819,7 +819,7 @@ public class GUI_Stat : MonoBehaviour
 				int overallWeight = 0;
 				for (int i = 0; i < invEquip.invi.length; i++) {
 					string str = invEquip.invi[i] as string;
-					string[] arr = str.Split(new char[] {","[0]});
+					string[] arr = str.Split(new char[] {','});
 				
 					// The summed weight of all loot is checked once up front, so Take All is
 					// all-or-nothing. Each addItem then re-checks against the growing total.
@@ -831,7 +831,7 @@ public class GUI_Stat : MonoBehaviour
 				else {
 					for (int i = 0; i < invEquip.invi.length; i++) {
 						string str = invEquip.invi[i] as string;
-						string[] arr = str.Split(new char[] {","[0]});
+						string[] arr = str.Split(new char[] {','});
 					
 						// This parse assumes each entry has a count, unlike the weight loop above.
 						addItem(arr[0], int.Parse(arr[1]));

@@ -22,7 +22,7 @@ public class Transition : MonoBehaviour
                     string item = equipScript.invi[i] as string;
                     // Inventory entries are "name, count"; only the part before the first comma is
                     // compared.
-                    string[] s = item.Split(","[0]);
+                    string[] s = item.Split(',');
                     if (requiredItem == s[0])
                     {
                         contains = true;
